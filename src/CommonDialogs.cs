@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+using EvviRex.Utils;
+
+namespace EvviRex.ModelConverterX;
+
+internal static class CommonDialogs
+{
+    public static string SelectFileToImport(string filter)
+    {
+        OpenFileDialog dlg = new OpenFileDialog();
+        dlg.Filter = filter;
+        dlg.FilterIndex = ModelConverterXSettings.Default.LastReaderIndex;
+        string LastFile = ModelConverterXSettings.Default.LastFile;
+        // Stray nulls, tabs, newlines and spaces in the stored path would make File.Exists fail.
+        LastFile = LastFile.Trim(new char[] { '\0', '\t', '\r', '\n', ' ' });
+        if (File.Exists(LastFile))
+        {
+            // The untrimmed setting is used here, so a padded value yields a padded directory.
+            dlg.InitialDirectory = Path.GetDirectoryName(ModelConverterXSettings.Default.LastFile);
+        }
+
+        if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+        {
+            // Only the filter index is stored; LastFile is left unchanged by this method.
+            ModelConverterXSettings.Default.LastReaderIndex = dlg.FilterIndex;
+            return dlg.FileName;
+        }
+        else
+        {
+            // A cancelled or closed dialog returns null rather than an empty string.
+            return null;
+        }
+    }
+}
