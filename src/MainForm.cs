@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using EvviRex.Interfaces.Events;
+using EvviRex.Object.DataModel;
+using EvviRex.Object.Reader;
+
+namespace EvviRex.ModelConverterX;
+
+/// <summary>
+/// The main window: it holds the current scenery and the services, opens the tool windows and shows the
+/// event log. The tool windows talk to it through the EventDistributor.
+/// </summary>
+public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IReceiveSceneryChanged,
+    IReceiveEventLogMessages, ITransmitObjectChanged, ITransmitSceneryChanged, ITransmitLoadPreviewState
+{
+    private readonly AllObjectReader _reader = new AllObjectReader();
+    private Scenery _scenery = new Scenery();
+
+    private MenuStrip menuStrip1;
+    private ToolStripMenuItem mnuFile;
+    private ToolStripMenuItem mnuOpen;
+    private ToolStripMenuItem mnuExit;
+    private ToolStripMenuItem mnuTools;
+    private ListBox lstEventLog;
+
+    public MainForm()
+    {
+        InitializeComponent();
+        UpdateTitle();
+        EventDistributor.Instance.RegisterComponent(this);
+    }
+
+    #region transmit events
+
+    public event ObjectChanged ObjectChanged;
+
+    public event SceneryChanged SceneryChanged;
+
+    public event LoadPreviewState LoadPreviewStateChanged;
+
+    #endregion
+
+    #region receive events
+
+    public void OnImportObject(string filename)
+    {
+        LoadPreviewStateChanged?.Invoke(true);
+        var scenery = _reader.ReadObject(filename) as Scenery;
+        LoadPreviewStateChanged?.Invoke(false);
+        if (scenery == null)
+        {
+            EventDistributor.Instance.LogMessage("Import", "Could not read " + filename);
+            return;
+        }
+        _scenery = scenery;
+        SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
+        ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Import object");
+        EventDistributor.Instance.LogMessage("Import", $"Read {_scenery.ActiveObjectModel?.Name} from {filename}");
+    }
+
+    public void OnObjectChanged(ObjectChangeLevel level, object obj, object sender, string changeDescription)
+    {
+        var objectModel = obj as ObjectModel;
+        var active = _scenery.ActiveObjectModel;
+        if (level == ObjectChangeLevel.ObjectSelection)
+        {
+            _scenery.ActiveObjectModel = objectModel;
+        }
+        else if (level == ObjectChangeLevel.DeleteModel)
+        {
+            _scenery.ObjectModelList.Clear();
+            _scenery.PlacementList.Clear();
+        }
+        else if (objectModel != null && active != null && objectModel != active)
+        {
+            // A tool edited a copy of the active model: the copy takes the active one's place.
+            _scenery.ObjectModelList[_scenery.ObjectModelList.IndexOf(active)] = objectModel;
+            _scenery.ActiveObjectModel = objectModel;
+        }
+        UpdateTitle();
+    }
+
+    public void OnSceneryChanged(SceneryChangeLevel level, object scenery)
+    {
+        _scenery = scenery as Scenery ?? new Scenery();
+        UpdateTitle();
+    }
+
+    public void OnEventLogMessages(List<EventLogMessage> messages)
+    {
+        if (InvokeRequired)
+        {
+            BeginInvoke(new Action(() => OnEventLogMessages(messages)));
+            return;
+        }
+        foreach (var message in messages)
+        {
+            lstEventLog.Items.Add($"{message.Time:HH:mm:ss} {message.Sender}: {message.Message}");
+        }
+        lstEventLog.TopIndex = lstEventLog.Items.Count - 1;
+    }
+
+    #endregion
+
+    private void UpdateTitle()
+    {
+        var active = _scenery.ActiveObjectModel;
+        Text = active == null ? "ModelConverterX" : $"{active.Name} - ModelConverterX";
+    }
+
+    private void mnuOpen_Click(object sender, EventArgs e)
+    {
+        string filename = CommonDialogs.SelectFileToImport(_reader.GetFilterString());
+        if (filename == null) return;
+        ModelConverterXSettings.Default.LastFile = filename;
+        OnImportObject(filename);
+    }
+
+    private void mnuExit_Click(object sender, EventArgs e)
+    {
+        Close();
+    }
+
+    protected override void OnFormClosed(FormClosedEventArgs e)
+    {
+        EventDistributor.Instance.UnRegisterComponent(this);
+        _reader.CleanUp();
+        base.OnFormClosed(e);
+    }
+
+    private void InitializeComponent()
+    {
+        this.menuStrip1 = new System.Windows.Forms.MenuStrip();
+        this.mnuFile = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuOpen = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
+        this.lstEventLog = new System.Windows.Forms.ListBox();
+        this.menuStrip1.SuspendLayout();
+        this.SuspendLayout();
+        // 
+        // menuStrip1
+        // 
+        this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuFile,
+            this.mnuTools});
+        this.menuStrip1.Location = new System.Drawing.Point(0, 0);
+        this.menuStrip1.Name = "menuStrip1";
+        this.menuStrip1.Size = new System.Drawing.Size(640, 24);
+        this.menuStrip1.TabIndex = 0;
+        // 
+        // mnuFile
+        // 
+        this.mnuFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuOpen,
+            this.mnuExit});
+        this.mnuFile.Name = "mnuFile";
+        this.mnuFile.Text = "&File";
+        // 
+        // mnuOpen
+        // 
+        this.mnuOpen.Name = "mnuOpen";
+        this.mnuOpen.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.O)));
+        this.mnuOpen.Text = "&Open...";
+        this.mnuOpen.Click += new System.EventHandler(this.mnuOpen_Click);
+        // 
+        // mnuExit
+        // 
+        this.mnuExit.Name = "mnuExit";
+        this.mnuExit.Text = "E&xit";
+        this.mnuExit.Click += new System.EventHandler(this.mnuExit_Click);
+        // 
+        // mnuTools
+        // 
+        this.mnuTools.Name = "mnuTools";
+        this.mnuTools.Text = "&Tools";
+        // 
+        // lstEventLog
+        // 
+        this.lstEventLog.Dock = System.Windows.Forms.DockStyle.Fill;
+        this.lstEventLog.IntegralHeight = false;
+        this.lstEventLog.Name = "lstEventLog";
+        this.lstEventLog.TabIndex = 1;
+        // 
+        // MainForm
+        // 
+        this.ClientSize = new System.Drawing.Size(640, 400);
+        this.Controls.Add(this.lstEventLog);
+        this.Controls.Add(this.menuStrip1);
+        this.MainMenuStrip = this.menuStrip1;
+        this.Name = "MainForm";
+        this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+        this.menuStrip1.ResumeLayout(false);
+        this.menuStrip1.PerformLayout();
+        this.ResumeLayout(false);
+        this.PerformLayout();
+    }
+}

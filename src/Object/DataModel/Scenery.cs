@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace EvviRex.Object.DataModel;
+
+/// <summary>
+/// Object models and their placements; a placement belongs to the model with its Guid.
+/// </summary>
+public partial class Scenery
+{
+    private ObjectModel _activeObjectModel;
+
+    /// <summary>The file the scenery was read from.</summary>
+    public string Path { get; set; } = string.Empty;
+
+    public List<ObjectModel> ObjectModelList { get; } = new List<ObjectModel>();
+
+    public List<ObjectPlacement> PlacementList { get; } = new List<ObjectPlacement>();
+
+    /// <summary>The model the tools work on: the chosen one, else the first.</summary>
+    public ObjectModel ActiveObjectModel
+    {
+        get => ObjectModelList.Contains(_activeObjectModel) ? _activeObjectModel : ObjectModelList.FirstOrDefault();
+        set => _activeObjectModel = value;
+    }
+
+    public ObjectPlacement ActiveObjectModelFirstPlacement =>
+        ActiveObjectModel == null ? null : PlacementList.FirstOrDefault(p => p.Guid == ActiveObjectModel.Guid);
+
+    public object ActiveObjectPlacement => ActiveObjectModelFirstPlacement;
+
+    public bool ActiveObjectModelHasPlacement => ActiveObjectModelFirstPlacement != null;
+
+    public void AddItem(ObjectModel objectModel)
+    {
+        ObjectModelList.Add(objectModel);
+    }
+
+    public void AddItem(ObjectPlacement placement)
+    {
+        PlacementList.Add(placement);
+    }
+
+    /// <summary>Removes the model and its placements.</summary>
+    public void RemoveItem(ObjectModel objectModel)
+    {
+        ObjectModelList.Remove(objectModel);
+        PlacementList.RemoveAll(p => p.Guid == objectModel.Guid);
+    }
+}

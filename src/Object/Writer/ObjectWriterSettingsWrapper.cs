@@ -1,0 +1,20 @@
+using EvviRex.Interfaces.Interfaces;
+using System.ComponentModel;
+
+namespace EvviRex.Object.Writer;
+
+/// <summary>The settings of the object writers, read and written through ObjectWriterSettings.Default; a change is saved at once.</summary>
+public class ObjectWriterSettingsWrapper : ISettingsWrapper
+{
+    [Description("Write the parts that share a material, LOD and place as one mesh")]
+    [Category("Object writer")]
+    public bool DrawcallBatching
+    {
+        get => ObjectWriterSettings.Default.DrawcallBatching;
+        set
+        {
+            ObjectWriterSettings.Default.DrawcallBatching = value;
+            ObjectWriterSettings.Default.Save();
+        }
+    }
+}

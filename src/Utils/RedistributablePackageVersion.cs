@@ -1,0 +1,6 @@
+namespace EvviRex.Utils;
+
+public enum RedistributablePackageVersion
+{
+    VCRedist2022
+}

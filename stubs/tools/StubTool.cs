@@ -1,0 +1,35 @@
+// Stand-in for the flight simulator SDK command-line tools that ModelConverterX runs from the tools folder
+// beside its executable. The build copies this one program under each tool's name; it looks at its own file
+// name to know which tool it stands for. Like the real tool, it writes the output file next to its input,
+// holding what it was given.
+using System;
+using System.IO;
+using System.Reflection;
+
+internal static class StubTool
+{
+    private static int Main(string[] args)
+    {
+        var name = Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location).ToLowerInvariant();
+        switch (name)
+        {
+            case "scasm":
+                // scasm <source>: assembles the SCASM source into <source>.bgl.
+                return Compile(args, 0, ".bgl");
+            default:
+                Console.Error.WriteLine("Unknown tool " + name);
+                return 1;
+        }
+    }
+
+    private static int Compile(string[] args, int index, string extension)
+    {
+        if (args.Length <= index || !File.Exists(args[index]))
+        {
+            Console.Error.WriteLine("No input file");
+            return 1;
+        }
+        File.Copy(args[index], Path.ChangeExtension(args[index], extension), true);
+        return 0;
+    }
+}
