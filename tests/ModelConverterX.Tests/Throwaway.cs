@@ -10,9 +10,9 @@ public class Throwaway
         var t = typeof(EvviRex.ModelConverterX.CheckInstallation).Assembly.GetType("EvviRex.ModelConverterX.ModelConverterXSettings");
         var d = (System.Configuration.ApplicationSettingsBase)t.GetProperty("Default").GetValue(null);
         var log = "";
-        d["LicenseId"] = 5;
-        d.Save();
-        d.Reload();
+
+
+
         foreach (var p in t.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             log += p.Name + "=[" + p.GetValue(d) + "] " + (p.GetValue(d) as string)?.Length + "\n";
         var icon = new System.ComponentModel.ComponentResourceManager(typeof(EvviRex.ModelConverterX.LicenseForm)).GetObject("$this.Icon");

@@ -8,7 +8,7 @@ namespace EvviRex.Object.DataModel;
 /// A node of an object's scene graph: a local transformation relative to its parent, its
 /// animations and its children.
 /// </summary>
-public class SceneGraphNode
+public partial class SceneGraphNode
 {
     private List<SceneGraphNode> _children = new List<SceneGraphNode>();
 
