@@ -15,6 +15,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
     IReceiveEventLogMessages, ITransmitObjectChanged, ITransmitSceneryChanged, ITransmitLoadPreviewState
 {
     private readonly AllObjectReader _reader = new AllObjectReader();
+    private readonly RendererState _rendererState = new RendererState();
     private Scenery _scenery = new Scenery();
 
     private MenuStrip menuStrip1;
@@ -22,6 +23,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
     private ToolStripMenuItem mnuOpen;
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
+    private ToolStripMenuItem mnuAnimationEditor;
     private ListBox lstEventLog;
 
     public MainForm()
@@ -29,6 +31,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         InitializeComponent();
         UpdateTitle();
         EventDistributor.Instance.RegisterComponent(this);
+        EventDistributor.Instance.RegisterComponent(_rendererState);
     }
 
     #region transmit events
@@ -122,9 +125,20 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         Close();
     }
 
+    private void mnuAnimationEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Animation Editor", "Open an object first");
+            return;
+        }
+        new AnimationEditorForm(_scenery.ActiveObjectModel, _rendererState.AnimationTime, _rendererState).Show(this);
+    }
+
     protected override void OnFormClosed(FormClosedEventArgs e)
     {
         EventDistributor.Instance.UnRegisterComponent(this);
+        EventDistributor.Instance.UnRegisterComponent(_rendererState);
         _reader.CleanUp();
         base.OnFormClosed(e);
     }
@@ -136,6 +150,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.mnuOpen = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
         this.menuStrip1.SuspendLayout();
         this.SuspendLayout();
@@ -173,8 +188,16 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         // 
         // mnuTools
         // 
+        this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuAnimationEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
+        // 
+        // mnuAnimationEditor
+        // 
+        this.mnuAnimationEditor.Name = "mnuAnimationEditor";
+        this.mnuAnimationEditor.Text = "&Animation Editor...";
+        this.mnuAnimationEditor.Click += new System.EventHandler(this.mnuAnimationEditor_Click);
         // 
         // lstEventLog
         // 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -15,8 +16,11 @@ public enum AnimationType
 /// A named animation of one scene graph node: keys of rotation, translation and scale, each at
 /// its time in frames.
 /// </summary>
-public class Animation
+public partial class Animation
 {
+    /// <summary>Kept by clones, so a clone stands for the same animation, e.g. in the renderer state.</summary>
+    public Guid Guid { get; private set; } = Guid.NewGuid();
+
     public string Name { get; set; } = string.Empty;
 
     public List<AnimationKey> Keys { get; } = new List<AnimationKey>();
@@ -58,7 +62,7 @@ public class Animation
 
     public object Clone()
     {
-        var clone = new Animation { Name = Name, Length = Length };
+        var clone = new Animation { Guid = Guid, Name = Name, Length = Length };
         clone.Keys.AddRange(Keys.Select(k => k.Clone()));
         return clone;
     }

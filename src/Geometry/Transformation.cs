@@ -6,7 +6,7 @@ namespace EvviRex.Geometry;
 /// A 4x4 matrix in row-vector convention: a point p becomes p * M, the translation is in the
 /// last row. A then B is A * B.
 /// </summary>
-public class Transformation
+public partial class Transformation
 {
     public Transformation()
     {
