@@ -49,10 +49,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         var scenery = _reader.ReadObject(filename) as Scenery;
         LoadPreviewStateChanged?.Invoke(false);
         if (scenery == null)
-        {
-            EventDistributor.Instance.LogMessage("Import", "Could not read " + filename);
-            return;
-        }
+            return; // the reader has logged why
         _scenery = scenery;
         SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
         ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Import object");
