@@ -12,7 +12,8 @@ namespace EvviRex.Object.DataModel;
 /// <summary>
 /// A named set of material property values, kept as an .mcxmat XML file:
 /// &lt;MaterialTemplate Name="..."&gt;&lt;Property Name="ZBias" Value="4" /&gt;...&lt;/MaterialTemplate&gt;.
-/// A value may name another property of the material in braces, e.g. {DiffuseTexture}.
+/// A value may name another property of the material in braces, e.g. {DiffuseTexture}, or a file name's parts,
+/// {DiffuseTexture.NoExtension} and {DiffuseTexture.Extension} (with its dot).
 /// </summary>
 public class MaterialTemplate
 {
@@ -57,7 +58,13 @@ public class MaterialTemplate
                 continue;
             var text = value.Value;
             foreach (PropertyDescriptor other in properties)
-                text = text.Replace("{" + other.Name + "}", Convert.ToString(other.GetValue(material), CultureInfo.InvariantCulture));
+            {
+                var otherText = Convert.ToString(other.GetValue(material), CultureInfo.InvariantCulture);
+                text = text.Replace("{" + other.Name + "}", otherText);
+                if (text.Contains("{" + other.Name + "."))
+                    text = text.Replace("{" + other.Name + ".NoExtension}", System.IO.Path.ChangeExtension(otherText, null))
+                        .Replace("{" + other.Name + ".Extension}", System.IO.Path.GetExtension(otherText));
+            }
             property.SetValue(material, property.Converter.ConvertFromInvariantString(text));
         }
     }

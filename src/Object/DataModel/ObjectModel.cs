@@ -38,6 +38,7 @@ public partial class ObjectModel
     {
         var clone = (ObjectModel)MemberwiseClone();
         clone.RootNode = RootNode.Clone(new Dictionary<Material, Material>());
+        clone.SeasonSettings = SeasonSettings.Clone();
         return clone;
     }
 

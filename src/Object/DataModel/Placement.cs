@@ -1,3 +1,4 @@
+using EvviRex.Utils.FS;
 using System;
 
 namespace EvviRex.Object.DataModel;
@@ -26,6 +27,8 @@ public class GenericPlacement
     public ImageComplexity ImageComplexity { get; set; } = ImageComplexity.Normal;
     public bool NoCrash { get; set; }
     public bool NoAutogenSuppresion { get; set; }
+    /// <summary>The simulator the placement is written for; Undefined leaves it to the writer.</summary>
+    public FsVersion FSVersion { get; set; }
 }
 
 /// <summary>The placement of the object model with the same Guid.</summary>
