@@ -105,7 +105,7 @@ public partial class LocationControl : UserControl, ITransmitPlacementChanged, I
 
     public void OnObjectChanged(ObjectChangeLevel level, object obj, object sender, string changeDescription)
     {
-        if (level == ObjectChangeLevel.SelectionChanged)
+        if (level == ObjectChangeLevel.ObjectSelection)
             SetObject();
     }
 
@@ -332,7 +332,7 @@ public partial class LocationControl : UserControl, ITransmitPlacementChanged, I
         var locations = new System.Collections.Generic.List<string>();
         // Empty pieces and pieces that are blank after trimming are dropped, so an empty
         // LocationList yields an empty list.
-        string[] entries = ModelConverterXSettings.Default.LocationList.Split('|',
+        string[] entries = ModelConverterXSettings.Default.LocationList.Split(new[] { '|' },
             System.StringSplitOptions.RemoveEmptyEntries);
         foreach (string entry in entries)
         {
