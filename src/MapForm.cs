@@ -52,9 +52,10 @@ public class MapForm : Form, IReceivePlacementChanged
         PointF ToScreen(double lat, double lon) => new PointF(
             (float)(ClientSize.Width / 2 + (lon - lon0) * cos * pixels), (float)(ClientSize.Height / 2 - (lat - lat0) * pixels));
 
-        // Grid lines every 1, 2 or 5 times a power of ten degrees, about five across the view.
-        double step = Math.Pow(10, Math.Floor(Math.Log10(span / 5)));
-        step *= span / 5 / step >= 5 ? 5 : span / 5 / step >= 2 ? 2 : 1;
+        // Grid lines every 1, 2 or 5 times a power of ten degrees, about six across the longer side.
+        double view = Math.Max(ClientSize.Width, ClientSize.Height) / pixels / 6;
+        double step = Math.Pow(10, Math.Floor(Math.Log10(view)));
+        step *= view / step >= 5 ? 5 : view / step >= 2 ? 2 : 1;
         var g = e.Graphics;
         double halfLat = ClientSize.Height / 2 / pixels, halfLon = ClientSize.Width / 2 / pixels / cos;
         for (double lat = Math.Floor((lat0 - halfLat) / step) * step; lat <= lat0 + halfLat; lat += step)
