@@ -25,8 +25,8 @@ public class TextureConverter
         _objectModel = objectModel;
     }
 
-    /// <summary>BottomLeft writes each image flipped vertically.</summary>
-    public TextureOrigin TextureOrigin { get; set; }
+    /// <summary>BottomLeft writes each image flipped vertically; the user's setting unless set.</summary>
+    public TextureOrigin TextureOrigin { get; set; } = new TextureSettingsWrapper().TextureOriginWrite;
 
     /// <summary>
     /// Converts every texture of the model. With prefixTextureNames a name gets "prefix_" in front unless it starts
