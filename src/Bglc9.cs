@@ -9,7 +9,7 @@ public static class Bglc9
     {
         // The compiler is expected in a tools folder beside the executable and runs with that
         // folder as working directory.
-        var toolpath = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\tools";
+        var toolpath = System.AppDomain.CurrentDomain.BaseDirectory + "\\tools";
         using (var Proc = new Process())
         {
             Proc.StartInfo.WorkingDirectory = toolpath;

@@ -35,3 +35,11 @@ public interface IAllObjectWriter
 public interface ISettingsWrapper
 {
 }
+
+public interface IAllSceneryWriter
+{
+    List<ShortFormat> GetShortFormats();
+
+    /// <summary>Writes the scenery to the file in the format; showDialogs is false for the callers that run unattended.</summary>
+    void Write(Scenery scenery, string filename, ShortFormat format, bool showDialogs);
+}

@@ -6,5 +6,10 @@ namespace EvviRex.Interfaces.Interfaces;
 public enum ShortFormat
 {
     Unknown,
-    X
+    X,
+    BglFs2004,
+    BglFsx,
+    BglP3Dv2,
+    BglP3Dv4,
+    BglP3Dv44
 }
