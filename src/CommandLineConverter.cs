@@ -372,9 +372,9 @@ namespace EvviRex.ModelConverterX
             Console.WriteLine("-batch config:       Path of the batch configuration file that specifies");
             Console.WriteLine("                     which batch operations should be run on the object");
             Console.WriteLine("                     before exporting it.");
-            Console.WriteLine("-merged file|LOD     Path of the file to merge into the object loaded");
+            Console.WriteLine("-merge file          Path of the file to merge into the object loaded");
             Console.WriteLine("                     by the inFile argument. The LOD value is optional,");
-            Console.WriteLine("                     and can be used to specify which LOD the merged");
+            Console.WriteLine("-mergeLod LOD        and can be used to specify which LOD the merged");
             Console.WriteLine("                     object should get.");
             Console.WriteLine();
             Console.WriteLine("Supported formats:");

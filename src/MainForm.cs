@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using EvviRex.Interfaces.Events;
 using EvviRex.Object.DataModel;
+using EvviRex.Interfaces.Interfaces;
 using EvviRex.Object.Reader;
+using EvviRex.Object.Writer;
+using EvviRex.Texture.Object;
 
 namespace EvviRex.ModelConverterX;
 
@@ -11,21 +14,27 @@ namespace EvviRex.ModelConverterX;
 /// The main window: it holds the current scenery and the services, opens the tool windows and shows the
 /// event log. The tool windows talk to it through the EventDistributor.
 /// </summary>
-public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IReceiveSceneryChanged,
+public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IReceiveObjectChanged, IReceiveSceneryChanged,
     IReceiveEventLogMessages, ITransmitObjectChanged, ITransmitSceneryChanged, ITransmitLoadPreviewState
 {
     private readonly AllObjectReader _reader = new AllObjectReader();
+    private readonly TextureCache _textureCache = new TextureCache();
+    private readonly AllObjectWriter _objectWriter = new AllObjectWriter();
+    private readonly AllSceneryWriter _sceneryWriter;
     private Scenery _scenery = new Scenery();
 
     private MenuStrip menuStrip1;
     private ToolStripMenuItem mnuFile;
     private ToolStripMenuItem mnuOpen;
+    private ToolStripMenuItem mnuExport;
+    private ToolStripMenuItem mnuOptions;
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
     private ListBox lstEventLog;
 
     public MainForm()
     {
+        _sceneryWriter = new AllSceneryWriter(_textureCache);
         InitializeComponent();
         UpdateTitle();
         EventDistributor.Instance.RegisterComponent(this);
@@ -54,6 +63,11 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
         ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Import object");
         EventDistributor.Instance.LogMessage("Import", $"Read {_scenery.ActiveObjectModel?.Name} from {filename}");
+    }
+
+    public void OnExportScenery(ExporterParametersScenery parameters)
+    {
+        _sceneryWriter.Write(parameters.Scenery, parameters.FileName, _sceneryWriter.GetShortFormats()[parameters.ExporterIndex], true);
     }
 
     public void OnObjectChanged(ObjectChangeLevel level, object obj, object sender, string changeDescription)
@@ -114,6 +128,32 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         OnImportObject(filename);
     }
 
+    private void mnuFile_DropDownOpening(object sender, EventArgs e)
+    {
+        mnuExport.Enabled = _scenery.ActiveObjectModel != null;
+    }
+
+    private void mnuExport_Click(object sender, EventArgs e)
+    {
+        using (var dialog = new SaveFileDialogOptions(_objectWriter))
+        {
+            if (dialog.ShowDialog(this))
+                ExportActiveObject(dialog.FileName, dialog.SelectedFormat);
+        }
+    }
+
+    private void ExportActiveObject(string filename, ShortFormat format)
+    {
+        _objectWriter.Write(_scenery.ActiveObjectModel, filename, format, true);
+        EventDistributor.Instance.LogMessage("Export", $"Wrote {_scenery.ActiveObjectModel.Name} to {filename}");
+    }
+
+    private void mnuOptions_Click(object sender, EventArgs e)
+    {
+        using (var form = new SettingsForm("Options", true, Program.SettingsWrappers()))
+            form.ShowDialog(this);
+    }
+
     private void mnuExit_Click(object sender, EventArgs e)
     {
         Close();
@@ -131,6 +171,8 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.menuStrip1 = new System.Windows.Forms.MenuStrip();
         this.mnuFile = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuOpen = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuExport = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuOptions = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
@@ -151,9 +193,12 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         // 
         this.mnuFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuOpen,
+            this.mnuExport,
+            this.mnuOptions,
             this.mnuExit});
         this.mnuFile.Name = "mnuFile";
         this.mnuFile.Text = "&File";
+        this.mnuFile.DropDownOpening += new System.EventHandler(this.mnuFile_DropDownOpening);
         // 
         // mnuOpen
         // 
@@ -161,6 +206,18 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.mnuOpen.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.O)));
         this.mnuOpen.Text = "&Open...";
         this.mnuOpen.Click += new System.EventHandler(this.mnuOpen_Click);
+        // 
+        // mnuExport
+        // 
+        this.mnuExport.Name = "mnuExport";
+        this.mnuExport.Text = "&Export...";
+        this.mnuExport.Click += new System.EventHandler(this.mnuExport_Click);
+        // 
+        // mnuOptions
+        // 
+        this.mnuOptions.Name = "mnuOptions";
+        this.mnuOptions.Text = "O&ptions...";
+        this.mnuOptions.Click += new System.EventHandler(this.mnuOptions_Click);
         // 
         // mnuExit
         // 

@@ -16,6 +16,15 @@ internal static class StubTool
             case "scasm":
                 // scasm <source>: assembles the SCASM source into <source>.bgl.
                 return Compile(args, 0, ".bgl");
+            case "bglc_9":
+                // bglc_9 -mdl <source>: compiles the BGLC assembly source into <source>.bgl.
+                return Compile(args, args.Length - 1, ".bgl");
+            case "xtomdl":
+                // XtoMDL [/XANIM] <model.x>: turns the DirectX model into <model>.mdl.
+                return Compile(args, args.Length - 1, ".mdl");
+            case "bglcomp":
+                // BglComp <placement.xml>: compiles the placement XML into <placement>.bgl.
+                return Compile(args, args.Length - 1, ".bgl");
             default:
                 Console.Error.WriteLine("Unknown tool " + name);
                 return 1;
@@ -24,7 +33,7 @@ internal static class StubTool
 
     private static int Compile(string[] args, int index, string extension)
     {
-        if (args.Length <= index || !File.Exists(args[index]))
+        if (index < 0 || args.Length <= index || !File.Exists(args[index]))
         {
             Console.Error.WriteLine("No input file");
             return 1;

@@ -127,7 +127,7 @@ public class BglXWriter
                 new XAttribute("noCrash", x.Placement.NoCrash ? "TRUE" : "FALSE"),
                 new XAttribute("noAutogenSuppression", x.Placement.NoAutogenSuppresion ? "TRUE" : "FALSE"),
                 new XElement("LibraryObject", new XAttribute("name", x.Model.Guid.ToString("B").ToUpperInvariant()), new XAttribute("scale", F(x.Placement.Scale))))));
-        return new XDocument(new XDeclaration("1.0", "utf-8", null), data).ToString();
+        return "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" + data;
     }
 
     /// <summary>

@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 namespace EvviRex.Object.Writer;
 
-/// <summary>The settings of the object writers, read and written through ObjectWriterSettings.Default; a change is saved at once.</summary>
+/// <summary>The settings of the object writers, read and written through ObjectWriterSettings.Default; they are saved when the program ends.</summary>
 public class ObjectWriterSettingsWrapper : ISettingsWrapper
 {
     [Description("Write the parts that share a material, LOD and place as one mesh")]
@@ -11,10 +11,6 @@ public class ObjectWriterSettingsWrapper : ISettingsWrapper
     public bool DrawcallBatching
     {
         get => ObjectWriterSettings.Default.DrawcallBatching;
-        set
-        {
-            ObjectWriterSettings.Default.DrawcallBatching = value;
-            ObjectWriterSettings.Default.Save();
-        }
+        set => ObjectWriterSettings.Default.DrawcallBatching = value;
     }
 }

@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace EvviRex.Texture.Writer;
 
-/// <summary>The texture settings, read from and written to TextureSettings.Default; a change is saved at once.</summary>
+/// <summary>The texture settings, read from and written to TextureSettings.Default; they are saved when the program ends.</summary>
 public class TextureSettingsWrapper : ISettingsWrapper
 {
     [Description("Which row a written texture starts with: TopLeft the top row, BottomLeft the bottom row (the image flipped vertically)")]
@@ -12,10 +12,6 @@ public class TextureSettingsWrapper : ISettingsWrapper
     public TextureOrigin TextureOriginWrite
     {
         get => TextureSettings.Default.TextureOriginWrite;
-        set
-        {
-            TextureSettings.Default.TextureOriginWrite = value;
-            TextureSettings.Default.Save();
-        }
+        set => TextureSettings.Default.TextureOriginWrite = value;
     }
 }
