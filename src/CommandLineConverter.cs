@@ -242,7 +242,7 @@ namespace EvviRex.ModelConverterX
             {
                 var batchConverter = GetBatchConverter();
 
-                foreach (var school in scenery.ObjectModelList)
+                foreach (var school in scenery.ObjectModelList.ToList())
                 {
                     // Every operator runs, in loaded order, on each object model.
                     foreach (var batchOperator in batchConverter.Operators)
@@ -372,9 +372,9 @@ namespace EvviRex.ModelConverterX
             Console.WriteLine("-batch config:       Path of the batch configuration file that specifies");
             Console.WriteLine("                     which batch operations should be run on the object");
             Console.WriteLine("                     before exporting it.");
-            Console.WriteLine("-merged file|LOD     Path of the file to merge into the object loaded");
+            Console.WriteLine("-merge file          Path of the file to merge into the object loaded");
             Console.WriteLine("                     by the inFile argument. The LOD value is optional,");
-            Console.WriteLine("                     and can be used to specify which LOD the merged");
+            Console.WriteLine("-mergeLod LOD        and can be used to specify which LOD the merged");
             Console.WriteLine("                     object should get.");
             Console.WriteLine();
             Console.WriteLine("Supported formats:");

@@ -482,23 +482,23 @@ namespace EvviRex.ModelConverterX
         {
             if (optFS2004.Checked)
             {
-                return FsVersion.FS2004;
+                return FsVersion.MicrosoftFlightSimulator2004;
             }
             else if (optFSX.Checked)
             {
-                return FsVersion.FSX;
+                return FsVersion.MicrosoftFlightSimulatorX;
             }
             else if (optP3Dv2.Checked)
             {
-                return FsVersion.P3Dv2;
+                return FsVersion.LockheedMartinPrepar3DV2;
             }
             else if (optP3Dv4.Checked)
             {
-                return FsVersion.P3Dv4;
+                return FsVersion.LockheedMartinPrepar3DV4;
             }
             else if (optP3Dv44.Checked)
             {
-                return FsVersion.P3Dv44;
+                return FsVersion.LockheedMartinPrepar3DV44;
             }
 
             return FsVersion.Undefined;

@@ -3,7 +3,11 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using EvviRex.Interfaces.Events;
 using EvviRex.Object.DataModel;
+using EvviRex.Interfaces.Interfaces;
 using EvviRex.Object.Reader;
+using EvviRex.Object.Writer;
+using EvviRex.Texture.Object;
+using EvviRex.Texture.Writer;
 
 namespace EvviRex.ModelConverterX;
 
@@ -11,23 +15,31 @@ namespace EvviRex.ModelConverterX;
 /// The main window: it holds the current scenery and the services, opens the tool windows and shows the
 /// event log. The tool windows talk to it through the EventDistributor.
 /// </summary>
-public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IReceiveSceneryChanged,
+public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IReceiveObjectChanged, IReceiveSceneryChanged,
     IReceiveEventLogMessages, ITransmitObjectChanged, ITransmitSceneryChanged, ITransmitLoadPreviewState
 {
     private readonly AllObjectReader _reader = new AllObjectReader();
     private readonly RendererState _rendererState = new RendererState();
+    private readonly TextureCache _textureCache = new TextureCache();
+    private readonly AllTextureWriter _textureWriter = new AllTextureWriter();
+    private readonly AllObjectWriter _objectWriter = new AllObjectWriter();
+    private readonly AllSceneryWriter _sceneryWriter;
     private Scenery _scenery = new Scenery();
 
     private MenuStrip menuStrip1;
     private ToolStripMenuItem mnuFile;
     private ToolStripMenuItem mnuOpen;
+    private ToolStripMenuItem mnuExport;
+    private ToolStripMenuItem mnuOptions;
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
     private ToolStripMenuItem mnuAnimationEditor;
+    private ToolStripMenuItem mnuGroundPolyWizard;
     private ListBox lstEventLog;
 
     public MainForm()
     {
+        _sceneryWriter = new AllSceneryWriter(_textureCache);
         InitializeComponent();
         UpdateTitle();
         EventDistributor.Instance.RegisterComponent(this);
@@ -57,6 +69,11 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
         ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Import object");
         EventDistributor.Instance.LogMessage("Import", $"Read {_scenery.ActiveObjectModel?.Name} from {filename}");
+    }
+
+    public void OnExportScenery(ExporterParametersScenery parameters)
+    {
+        _sceneryWriter.Write(parameters.Scenery, parameters.FileName, _sceneryWriter.GetShortFormats()[parameters.ExporterIndex], true);
     }
 
     public void OnObjectChanged(ObjectChangeLevel level, object obj, object sender, string changeDescription)
@@ -117,6 +134,32 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         OnImportObject(filename);
     }
 
+    private void mnuFile_DropDownOpening(object sender, EventArgs e)
+    {
+        mnuExport.Enabled = _scenery.ActiveObjectModel != null;
+    }
+
+    private void mnuExport_Click(object sender, EventArgs e)
+    {
+        using (var dialog = new SaveFileDialogOptions(_objectWriter))
+        {
+            if (dialog.ShowDialog(this))
+                ExportActiveObject(dialog.FileName, dialog.SelectedFormat);
+        }
+    }
+
+    private void ExportActiveObject(string filename, ShortFormat format)
+    {
+        _objectWriter.Write(_scenery.ActiveObjectModel, filename, format, true);
+        EventDistributor.Instance.LogMessage("Export", $"Wrote {_scenery.ActiveObjectModel.Name} to {filename}");
+    }
+
+    private void mnuOptions_Click(object sender, EventArgs e)
+    {
+        using (var form = new SettingsForm("Options", true, Program.SettingsWrappers()))
+            form.ShowDialog(this);
+    }
+
     private void mnuExit_Click(object sender, EventArgs e)
     {
         Close();
@@ -132,6 +175,11 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         new AnimationEditorForm(_scenery.ActiveObjectModel, _rendererState.AnimationTime, _rendererState).Show(this);
     }
 
+    private void mnuGroundPolyWizard_Click(object sender, EventArgs e)
+    {
+        new GroundPolyWizard(_textureCache, _textureWriter, _reader).Show(this);
+    }
+
     protected override void OnFormClosed(FormClosedEventArgs e)
     {
         EventDistributor.Instance.UnRegisterComponent(this);
@@ -145,9 +193,12 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.menuStrip1 = new System.Windows.Forms.MenuStrip();
         this.mnuFile = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuOpen = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuExport = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuOptions = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuGroundPolyWizard = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
         this.menuStrip1.SuspendLayout();
         this.SuspendLayout();
@@ -166,9 +217,12 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         // 
         this.mnuFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuOpen,
+            this.mnuExport,
+            this.mnuOptions,
             this.mnuExit});
         this.mnuFile.Name = "mnuFile";
         this.mnuFile.Text = "&File";
+        this.mnuFile.DropDownOpening += new System.EventHandler(this.mnuFile_DropDownOpening);
         // 
         // mnuOpen
         // 
@@ -176,6 +230,18 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.mnuOpen.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.O)));
         this.mnuOpen.Text = "&Open...";
         this.mnuOpen.Click += new System.EventHandler(this.mnuOpen_Click);
+        // 
+        // mnuExport
+        // 
+        this.mnuExport.Name = "mnuExport";
+        this.mnuExport.Text = "&Export...";
+        this.mnuExport.Click += new System.EventHandler(this.mnuExport_Click);
+        // 
+        // mnuOptions
+        // 
+        this.mnuOptions.Name = "mnuOptions";
+        this.mnuOptions.Text = "O&ptions...";
+        this.mnuOptions.Click += new System.EventHandler(this.mnuOptions_Click);
         // 
         // mnuExit
         // 
@@ -186,6 +252,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         // mnuTools
         // 
         this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuGroundPolyWizard,
             this.mnuAnimationEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
@@ -195,6 +262,12 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.mnuAnimationEditor.Name = "mnuAnimationEditor";
         this.mnuAnimationEditor.Text = "&Animation Editor...";
         this.mnuAnimationEditor.Click += new System.EventHandler(this.mnuAnimationEditor_Click);
+        // 
+        // mnuGroundPolyWizard
+        // 
+        this.mnuGroundPolyWizard.Name = "mnuGroundPolyWizard";
+        this.mnuGroundPolyWizard.Text = "&Ground Polygon Wizard...";
+        this.mnuGroundPolyWizard.Click += new System.EventHandler(this.mnuGroundPolyWizard_Click);
         // 
         // lstEventLog
         // 

@@ -66,9 +66,13 @@ public class GroundPolygonConverter : IBatchOperator
         };
     }
 
-    /// <summary>Adds the ground polygon objects of objectModel and their placements to scenery.</summary>
+    /// <summary>
+    /// Adds the ground polygon objects of objectModel and their placements to scenery, in place of objectModel where
+    /// the scenery holds it (as in a batch run).
+    /// </summary>
     public void Perform(ObjectModel objectModel, Scenery scenery)
     {
+        scenery.RemoveItem(objectModel);
         if (ConvertTextures)
         {
             new TextureConverter(_textureCache, _textureWriter, objectModel).ConvertAllTextures(TextureFolder, false, string.Empty, OverwriteExistingTextures,
