@@ -35,6 +35,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private ToolStripMenuItem mnuTools;
     private ToolStripMenuItem mnuAnimationEditor;
     private ToolStripMenuItem mnuGroundPolyWizard;
+    private ToolStripMenuItem mnuBuildingCreator;
     private ListBox lstEventLog;
 
     public MainForm()
@@ -160,6 +161,11 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
             form.ShowDialog(this);
     }
 
+    private void mnuBuildingCreator_Click(object sender, EventArgs e)
+    {
+        new BuildingCreatorWizard().Show(this);
+    }
+
     private void mnuExit_Click(object sender, EventArgs e)
     {
         Close();
@@ -199,6 +205,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuGroundPolyWizard = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuBuildingCreator = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
         this.menuStrip1.SuspendLayout();
         this.SuspendLayout();
@@ -253,6 +260,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         // 
         this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuGroundPolyWizard,
+            this.mnuBuildingCreator,
             this.mnuAnimationEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
@@ -268,6 +276,12 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuGroundPolyWizard.Name = "mnuGroundPolyWizard";
         this.mnuGroundPolyWizard.Text = "&Ground Polygon Wizard...";
         this.mnuGroundPolyWizard.Click += new System.EventHandler(this.mnuGroundPolyWizard_Click);
+        // 
+        // mnuBuildingCreator
+        // 
+        this.mnuBuildingCreator.Name = "mnuBuildingCreator";
+        this.mnuBuildingCreator.Text = "&Building Creator Wizard...";
+        this.mnuBuildingCreator.Click += new System.EventHandler(this.mnuBuildingCreator_Click);
         // 
         // lstEventLog
         // 
