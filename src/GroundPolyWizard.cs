@@ -772,7 +772,7 @@ namespace EvviRex.ModelConverterX
         {
             foreach (Material m in _objectModel.MaterialList)
             {
-                if (m.DisplayName == texture)
+                if (m.DisplayName.ToLower() == texture)
                 {
                     m.ZBias = lay;
                     m.VisibilityRange = vis;
@@ -790,7 +790,7 @@ namespace EvviRex.ModelConverterX
 
             foreach (Material m in _objectModel.MaterialList)
             {
-                if (m.DisplayName == texture)
+                if (m.DisplayName.ToLower() == texture)
                 {
                     if (night)
                     {

@@ -33,12 +33,13 @@ public class DataGridViewNumericUpDownCell : DataGridViewTextBoxCell
 
     public override Type ValueType => typeof(decimal);
 
-    public override object DefaultNewRowValue => 0m;
-
     public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
     {
-        base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+        // The text box cell's own InitializeEditingControl is left out: Mono's puts a text box in the up-down's place.
         var control = (NumericUpDownEditingControl)DataGridView.EditingControl;
+        if (control.Parent == null)
+            DataGridView.EditingPanel.Controls.Add(control);
+        control.ApplyCellStyleToEditingControl(dataGridViewCellStyle);
         var column = (DataGridViewNumericUpDownColumn)OwningColumn;
         control.Minimum = column.Minimum;
         control.Maximum = column.Maximum;
@@ -99,6 +100,18 @@ public class NumericUpDownEditingControl : NumericUpDown, IDataGridViewEditingCo
     {
         if (selectAll)
             Select(0, Text.Length);
+    }
+
+    /// <summary>Up and Down step the value before the grid (Mono's asks no editing control) takes them to change rows.</summary>
+    protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+    {
+        if (keyData == Keys.Up)
+            UpButton();
+        else if (keyData == Keys.Down)
+            DownButton();
+        else
+            return base.ProcessCmdKey(ref msg, keyData);
+        return true;
     }
 
     protected override void OnValueChanged(EventArgs eventargs)

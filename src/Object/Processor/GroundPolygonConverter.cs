@@ -36,7 +36,7 @@ public class GroundPolygonConverter : IBatchOperator
     public double Scale { get; set; } = 1;
     public bool NoAutogenSuppression { get; set; }
 
-    /// <summary>Writes the textures into TextureFolder (BMP for FS2004, else DDS) and points the materials at them.</summary>
+    /// <summary>Writes the textures into TextureFolder, made if missing (BMP for FS2004, else DDS), and points the materials at them.</summary>
     public bool ConvertTextures { get; set; }
     public string TextureFolder { get; set; } = string.Empty;
     public bool OverwriteExistingTextures { get; set; }
@@ -75,6 +75,7 @@ public class GroundPolygonConverter : IBatchOperator
         scenery.RemoveItem(objectModel);
         if (ConvertTextures)
         {
+            System.IO.Directory.CreateDirectory(TextureFolder);
             new TextureConverter(_textureCache, _textureWriter, objectModel).ConvertAllTextures(TextureFolder, false, string.Empty, OverwriteExistingTextures,
                 TextureSizeType.PowerTwo, FSVersion == FsVersion.MicrosoftFlightSimulator2004 ? TextureFormatWrite.BMP : TextureFormatWrite.DTX5, false);
         }
