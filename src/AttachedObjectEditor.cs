@@ -299,15 +299,16 @@ public class AttachedObjectEditor : FormMemory, IReceiveObjectChanged, ITransmit
         if (e.ChangedItem?.Label == "AttachPointName" && e.ChangedItem.Value != e.OldValue)
         {
             // name shold bec changedm test for duplicates
+            object selected = (grdProperty.SelectedObject as DynamicTypeDescriptor)?.Component ?? grdProperty.SelectedObject;
             foreach (AttachedObject ao in _obj.AttachedObjectList)
             {
                 // The edited object itself is skipped; any other object with the new name counts
                 // as a duplicate.
-                if (ao == (grdProperty.SelectedObject as AttachedObject) || ao.Name != (string)e.ChangedItem.Value)
+                if (ao == (selected as AttachedObject) || ao.Name != (string)e.ChangedItem.Value)
                     continue;
 
                 // reset to old value
-                AttachedObject aoSel = (AttachedObject)grdProperty.SelectedObject;
+                AttachedObject aoSel = (AttachedObject)selected;
                 // The old name is restored, but the list is still refreshed and listeners are
                 // still notified below.
                 aoSel.Name = (string)e.OldValue;

@@ -1,5 +1,6 @@
 using EvviRex.Geometry;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 
 namespace EvviRex.Object.DataModel;
@@ -14,12 +15,16 @@ public partial class SceneGraphNode
 
     public string Name { get; set; } = string.Empty;
 
+    [Browsable(false)]
     public SceneGraphNode Parent { get; private set; }
 
+    [Browsable(false)]
     public IReadOnlyList<SceneGraphNode> Children => _children;
 
+    [Browsable(false)]
     public Transformation Transformation { get; set; } = new Transformation();
 
+    [Browsable(false)]
     public List<Animation> Animations { get; private set; } = new List<Animation>();
 
     public void AddChild(SceneGraphNode child)

@@ -14,7 +14,8 @@ namespace EvviRex.Object.Reader;
 /// <summary>
 /// Reads DirectX .x text files. Each Frame becomes a node, each Mesh one part per material it uses,
 /// each Animation block an animation of the frame it names, called after its AnimationSet. Content
-/// below a frame named LOD_n gets LOD n. The file is Y-up and left-handed, the model Z-up.
+/// below a frame named LOD_n gets LOD n; a frame holding an AttachedObject is that attach point.
+/// The file is Y-up and left-handed, the model Z-up.
 /// </summary>
 public class AllObjectReader : IAllObjectReader, IReaderWriterInfo
 {
@@ -81,7 +82,12 @@ public class AllObjectReader : IAllObjectReader, IReaderWriterInfo
                     var target = node;
                     if (!lodMatch.Success || !transformation.IsIdentity())
                     {
-                        target = new SceneGraphNode { Name = child.Name, Transformation = transformation };
+                        var attached = child.Objects("AttachedObject").FirstOrDefault();
+                        target = attached == null ? new SceneGraphNode() : AttachedObject.FromValues(attached.Values.Skip(1).Select(v => v.Trim('"')).ToList());
+                        target.Name = child.Name;
+                        target.Transformation = transformation;
+                        if (target is SceneGraphNodeContent content)
+                            content.LOD = lod;
                         node.AddChild(target);
                         if (!_frames.ContainsKey(child.Name))
                             _frames[child.Name] = target;

@@ -15,8 +15,9 @@ namespace EvviRex.Object.Writer;
 /// Writes an object as a DirectX .x text file that AllObjectReader reads back the same: nodes as
 /// frames, each part as a mesh (a part with a transformation, animations or children in a frame of
 /// its own), parts of another LOD than the default in a frame named LOD_n, and the animations as
-/// animation sets named after them. With DrawcallBatching, the parts that share a material, LOD and
-/// place are written as one mesh.
+/// animation sets named after them; an attach point as a frame holding an AttachedObject of its kind
+/// and property values. With DrawcallBatching, the parts that share a material, LOD and place are
+/// written as one mesh.
 /// </summary>
 public class AllObjectWriter : IAllObjectWriter, IReaderWriterInfo
 {
@@ -49,6 +50,8 @@ public class AllObjectWriter : IAllObjectWriter, IReaderWriterInfo
         public XWriter(ObjectModel model, bool batching)
         {
             var parts = model.PartList;
+            if (model.AttachedObjectList.Count > 0)
+                Line("template AttachedObject { <6E1F2A43-9C5B-4D7E-8A0F-B3C4D5E6F708> DWORD nValues; array STRING values[nValues]; }");
             if (batching)
                 foreach (var batch in parts.Where(IsPlain).GroupBy(p => (p.Material, p.LOD, string.Join(" ", p.Parent.GetWorldTransformation().Matrix), AnimatedNode(p.Parent))))
                     foreach (var part in batch)
@@ -144,6 +147,11 @@ public class AllObjectWriter : IAllObjectWriter, IReaderWriterInfo
             _frames[node] = name;
             var m = XConvert.Matrix(node.Transformation.Matrix);
             Line($"Frame {name} {{", $"FrameTransformMatrix {{ {string.Join(",", m.Select(F))};; }}");
+            if (node is AttachedObject attached)
+            {
+                var values = attached.GetValues();
+                Line("AttachedObject {", $"{values.Count};", string.Join(";\n", values.Select(v => $"\"{v.Replace('"', '\'')}\"")) + ";", "}");
+            }
             if (part != null)
                 WriteMesh(new List<ModelPart> { part });
             WriteChildren(node);
