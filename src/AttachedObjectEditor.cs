@@ -442,7 +442,7 @@ public class AttachedObjectEditor : FormMemory, IReceiveObjectChanged, ITransmit
             this.cmdAdd = new System.Windows.Forms.ToolStripSplitButton();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
             this.lstObjects = new System.Windows.Forms.ListBox();
-            this.grdProperty = new System.Windows.Forms.PropertyGrid();
+            this.grdProperty = new EvviRex.Utils.OldValuePropertyGrid();
             this.toolStrip1 = new System.Windows.Forms.ToolStrip();
             this.cmdDuplicate = new System.Windows.Forms.ToolStripButton();
             this.cmdRemove = new System.Windows.Forms.ToolStripButton();
