@@ -105,7 +105,7 @@ public class AttachedObjectAutoPlatform : Form
         this.Name = "AttachedObjectAutoPlatform";
         this.ShowIcon = false;
         this.ShowInTaskbar = false;
-        this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+        this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
         this.Text = "Auto platform";
         this.ResumeLayout(false);
         this.PerformLayout();
