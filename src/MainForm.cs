@@ -15,6 +15,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
     IReceiveEventLogMessages, ITransmitObjectChanged, ITransmitSceneryChanged, ITransmitLoadPreviewState
 {
     private readonly AllObjectReader _reader = new AllObjectReader();
+    private readonly RendererState _rendererState = new RendererState();
     private Scenery _scenery = new Scenery();
 
     private MenuStrip menuStrip1;
@@ -22,6 +23,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
     private ToolStripMenuItem mnuOpen;
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
+    private ToolStripMenuItem mnuAnimationEditor;
     private ToolStripMenuItem mnuAttachedObjectEditor;
     private ListBox lstEventLog;
 
@@ -30,6 +32,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         InitializeComponent();
         UpdateTitle();
         EventDistributor.Instance.RegisterComponent(this);
+        EventDistributor.Instance.RegisterComponent(_rendererState);
     }
 
     #region transmit events
@@ -50,10 +53,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         var scenery = _reader.ReadObject(filename) as Scenery;
         LoadPreviewStateChanged?.Invoke(false);
         if (scenery == null)
-        {
-            EventDistributor.Instance.LogMessage("Import", "Could not read " + filename);
-            return;
-        }
+            return; // the reader has logged why
         _scenery = scenery;
         SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
         ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Import object");
@@ -118,20 +118,35 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         OnImportObject(filename);
     }
 
-    private void mnuAttachedObjectEditor_Click(object sender, EventArgs e)
-    {
-        if (_scenery.ActiveObjectModel != null)
-            new AttachedObjectEditor(_scenery.ActiveObjectModel).Show(this);
-    }
-
     private void mnuExit_Click(object sender, EventArgs e)
     {
         Close();
     }
 
+    private void mnuAnimationEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Animation Editor", "Open an object first");
+            return;
+        }
+        new AnimationEditorForm(_scenery.ActiveObjectModel, _rendererState.AnimationTime, _rendererState).Show(this);
+    }
+
+    private void mnuAttachedObjectEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Attached Object Editor", "Open an object first");
+            return;
+        }
+        new AttachedObjectEditor(_scenery.ActiveObjectModel).Show(this);
+    }
+
     protected override void OnFormClosed(FormClosedEventArgs e)
     {
         EventDistributor.Instance.UnRegisterComponent(this);
+        EventDistributor.Instance.UnRegisterComponent(_rendererState);
         _reader.CleanUp();
         base.OnFormClosed(e);
     }
@@ -143,6 +158,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.mnuOpen = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAttachedObjectEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
         this.menuStrip1.SuspendLayout();
@@ -182,14 +198,21 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         // mnuTools
         // 
         this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuAnimationEditor,
             this.mnuAttachedObjectEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
         // 
+        // mnuAnimationEditor
+        // 
+        this.mnuAnimationEditor.Name = "mnuAnimationEditor";
+        this.mnuAnimationEditor.Text = "&Animation Editor...";
+        this.mnuAnimationEditor.Click += new System.EventHandler(this.mnuAnimationEditor_Click);
+        // 
         // mnuAttachedObjectEditor
         // 
         this.mnuAttachedObjectEditor.Name = "mnuAttachedObjectEditor";
-        this.mnuAttachedObjectEditor.Text = "&Attached Object Editor";
+        this.mnuAttachedObjectEditor.Text = "Attached &Object Editor...";
         this.mnuAttachedObjectEditor.Click += new System.EventHandler(this.mnuAttachedObjectEditor_Click);
         // 
         // lstEventLog
