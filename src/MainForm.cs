@@ -36,6 +36,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private ToolStripMenuItem mnuAnimationEditor;
     private ToolStripMenuItem mnuGroundPolyWizard;
     private ToolStripMenuItem mnuBuildingCreator;
+    private ToolStripMenuItem mnuAttachedObjectEditor;
     private ListBox lstEventLog;
 
     public MainForm()
@@ -186,6 +187,16 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         new GroundPolyWizard(_textureCache, _textureWriter, _reader).Show(this);
     }
 
+    private void mnuAttachedObjectEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Attached Object Editor", "Open an object first");
+            return;
+        }
+        new AttachedObjectEditor(_scenery.ActiveObjectModel).Show(this);
+    }
+
     protected override void OnFormClosed(FormClosedEventArgs e)
     {
         EventDistributor.Instance.UnRegisterComponent(this);
@@ -206,6 +217,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuGroundPolyWizard = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuBuildingCreator = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuAttachedObjectEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
         this.menuStrip1.SuspendLayout();
         this.SuspendLayout();
@@ -261,7 +273,8 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuGroundPolyWizard,
             this.mnuBuildingCreator,
-            this.mnuAnimationEditor});
+            this.mnuAnimationEditor,
+            this.mnuAttachedObjectEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
         // 
@@ -282,6 +295,12 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuBuildingCreator.Name = "mnuBuildingCreator";
         this.mnuBuildingCreator.Text = "&Building Creator Wizard...";
         this.mnuBuildingCreator.Click += new System.EventHandler(this.mnuBuildingCreator_Click);
+        // 
+        // mnuAttachedObjectEditor
+        // 
+        this.mnuAttachedObjectEditor.Name = "mnuAttachedObjectEditor";
+        this.mnuAttachedObjectEditor.Text = "Attached &Object Editor...";
+        this.mnuAttachedObjectEditor.Click += new System.EventHandler(this.mnuAttachedObjectEditor_Click);
         // 
         // lstEventLog
         // 
