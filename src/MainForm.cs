@@ -22,6 +22,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
     private ToolStripMenuItem mnuOpen;
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
+    private ToolStripMenuItem mnuSceneryObjectsEditor;
     private ListBox lstEventLog;
 
     public MainForm()
@@ -117,6 +118,11 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         OnImportObject(filename);
     }
 
+    private void mnuSceneryObjectsEditor_Click(object sender, EventArgs e)
+    {
+        new SceneryObjectsEditor(_scenery, _reader, _reader).Show(this);
+    }
+
     private void mnuExit_Click(object sender, EventArgs e)
     {
         Close();
@@ -136,6 +142,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.mnuOpen = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuSceneryObjectsEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
         this.menuStrip1.SuspendLayout();
         this.SuspendLayout();
@@ -173,8 +180,16 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         // 
         // mnuTools
         // 
+        this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuSceneryObjectsEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
+        // 
+        // mnuSceneryObjectsEditor
+        // 
+        this.mnuSceneryObjectsEditor.Name = "mnuSceneryObjectsEditor";
+        this.mnuSceneryObjectsEditor.Text = "&Scenery Objects Editor";
+        this.mnuSceneryObjectsEditor.Click += new System.EventHandler(this.mnuSceneryObjectsEditor_Click);
         // 
         // lstEventLog
         // 

@@ -105,7 +105,7 @@ public class SceneryObjectsEditor : FormMemory, ITransmitObjectChanged, IReceive
                     { Text = obj.Name};
                 // The ID column uses FS2004 formatting only when that is the preferred version; a
                 // double-click copies the text exactly as shown.
-                item.SubItems.Add((fsUtilsAdapter.PreferredFsVersion == FsVersion.Fs2004) ? obj.Guid.ToString().FSXtoFS2004() : obj.Guid.ToString());
+                item.SubItems.Add((fsUtilsAdapter.PreferredFsVersion == FsVersion.MicrosoftFlightSimulator2004) ? obj.Guid.ToString().FSXtoFS2004() : obj.Guid.ToString());
                 if (obj == _currentScenery.ActiveObjectModel)
                 {
                     item.Selected = true;
