@@ -10,7 +10,15 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-[Collection("Settings")]
+/// <summary>
+/// Tests that show windows run alone: Application.OpenForms is shared, and other tests close the forms they find.
+/// </summary>
+[CollectionDefinition("Windows", DisableParallelization = true)]
+public class WindowsCollection
+{
+}
+
+[Collection("Windows")]
 public class SceneryObjectsEditorTests : IDisposable
 {
     private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
@@ -44,12 +52,13 @@ public class SceneryObjectsEditorTests : IDisposable
         var timer = new Timer { Interval = 100 };
         timer.Tick += (s, e) =>
         {
-            var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-            if (dialog == null) return;
+            var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
+            var name = dialog == null ? null : All(dialog).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+            var open = dialog == null ? null : All(dialog).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Open");
+            if (name == null || open == null) return;
             timer.Dispose();
-            All(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown)
-                .Text = string.Join(" ", files.Select(f => "\"" + f + "\""));
-            All(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+            name.Text = string.Join(" ", files.Select(f => "\"" + f + "\""));
+            open.PerformClick();
         };
         timer.Start();
         button.PerformClick();
@@ -88,6 +97,7 @@ public class SceneryObjectsEditorTests : IDisposable
             Assert.NotSame(c, replaced);
             Assert.Equal(c.Guid, replaced.Guid);
             Assert.Equal(2, replaced.PartList.Count);
+            Assert.Equal("c - ModelConverterX", main.Text);
             Assert.Equal(new[] { "a", "B", "c" }, Names());
 
             list.Items[1].Selected = true;

@@ -31,9 +31,11 @@ public partial class Scenery
 
     public bool ActiveObjectModelHasPlacement => ActiveObjectModelFirstPlacement != null;
 
+    /// <summary>Adds the model and makes it the active one.</summary>
     public void AddItem(ObjectModel objectModel)
     {
         ObjectModelList.Add(objectModel);
+        _activeObjectModel = objectModel;
     }
 
     public void AddItem(ObjectPlacement placement)
