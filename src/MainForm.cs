@@ -24,6 +24,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
     private ToolStripMenuItem mnuAnimationEditor;
+    private ToolStripMenuItem mnuAttachedObjectEditor;
     private ListBox lstEventLog;
 
     public MainForm()
@@ -132,6 +133,16 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         new AnimationEditorForm(_scenery.ActiveObjectModel, _rendererState.AnimationTime, _rendererState).Show(this);
     }
 
+    private void mnuAttachedObjectEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Attached Object Editor", "Open an object first");
+            return;
+        }
+        new AttachedObjectEditor(_scenery.ActiveObjectModel).Show(this);
+    }
+
     protected override void OnFormClosed(FormClosedEventArgs e)
     {
         EventDistributor.Instance.UnRegisterComponent(this);
@@ -148,6 +159,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuAttachedObjectEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
         this.menuStrip1.SuspendLayout();
         this.SuspendLayout();
@@ -186,7 +198,8 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         // mnuTools
         // 
         this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.mnuAnimationEditor});
+            this.mnuAnimationEditor,
+            this.mnuAttachedObjectEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
         // 
@@ -195,6 +208,12 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.mnuAnimationEditor.Name = "mnuAnimationEditor";
         this.mnuAnimationEditor.Text = "&Animation Editor...";
         this.mnuAnimationEditor.Click += new System.EventHandler(this.mnuAnimationEditor_Click);
+        // 
+        // mnuAttachedObjectEditor
+        // 
+        this.mnuAttachedObjectEditor.Name = "mnuAttachedObjectEditor";
+        this.mnuAttachedObjectEditor.Text = "Attached &Object Editor...";
+        this.mnuAttachedObjectEditor.Click += new System.EventHandler(this.mnuAttachedObjectEditor_Click);
         // 
         // lstEventLog
         // 
