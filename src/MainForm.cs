@@ -7,6 +7,7 @@ using EvviRex.Interfaces.Interfaces;
 using EvviRex.Object.Reader;
 using EvviRex.Object.Writer;
 using EvviRex.Texture.Object;
+using EvviRex.Texture.Writer;
 
 namespace EvviRex.ModelConverterX;
 
@@ -22,6 +23,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private readonly TextureCache _textureCache = new TextureCache();
     private readonly AllObjectWriter _objectWriter = new AllObjectWriter();
     private readonly AllSceneryWriter _sceneryWriter;
+    private readonly AllTextureWriter _textureWriter = new AllTextureWriter();
     private Scenery _scenery = new Scenery();
 
     private MenuStrip menuStrip1;
@@ -31,6 +33,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private ToolStripMenuItem mnuOptions;
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
+    private ToolStripMenuItem mnuConvertWizard;
     private ToolStripMenuItem mnuAnimationEditor;
     private ToolStripMenuItem mnuAttachedObjectEditor;
     private ListBox lstEventLog;
@@ -158,6 +161,15 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
             form.ShowDialog(this);
     }
 
+    private void mnuConvertWizard_Click(object sender, EventArgs e)
+    {
+        new ConvertWizardForm(_textureCache, _textureWriter, _reader, _sceneryWriter).Show(this);
+        // The new window (and its location control) learns the current scenery and active object.
+        if (_scenery.ActiveObjectModel == null) return;
+        SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
+        ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Open Convert Wizard");
+    }
+
     private void mnuExit_Click(object sender, EventArgs e)
     {
         Close();
@@ -200,6 +212,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuOptions = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuConvertWizard = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAttachedObjectEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
@@ -255,10 +268,17 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         // mnuTools
         // 
         this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuConvertWizard,
             this.mnuAnimationEditor,
             this.mnuAttachedObjectEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
+        // 
+        // mnuConvertWizard
+        // 
+        this.mnuConvertWizard.Name = "mnuConvertWizard";
+        this.mnuConvertWizard.Text = "&Convert Wizard...";
+        this.mnuConvertWizard.Click += new System.EventHandler(this.mnuConvertWizard_Click);
         // 
         // mnuAnimationEditor
         // 

@@ -137,8 +137,78 @@ public class ConvertWizardTests : IDisposable
     private static T Field<T>(object o, string name) =>
         (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
 
-    private static void Call(object o, string name) =>
-        o.GetType().GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(o, new object[] { o, EventArgs.Empty });
+    private static void Call(object o, string name, params object[] args) =>
+        o.GetType().GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(o, args.Length > 0 ? args : new object[] { o, EventArgs.Empty });
+
+    /// <summary>The wizard as Tools > Convert Wizard opens it, with the model read as its "..." button has it read.</summary>
+    private ConvertWizardForm OpenWizard(MainForm main, bool withModel)
+    {
+        File.WriteAllText(Path.Combine(_folder, "tower.x"), "xof 0303txt 0032\nMaterial Wall { 1;1;1;1;; 0; 0;0;0;; 0;0;0;; TextureFilename { \"wall.bmp\"; } }\n"
+            + "Material Roof { 1;1;1;1;; 0; 0;0;0;; 0;0;0;; TextureFilename { \"roof.png\"; } }\n"
+            + "Mesh Walls { 3; 0;0;0;, 1;0;0;, 1;1;0;; 1; 3;0,1,2;; MeshTextureCoords { 3; 0;0;, 1;0;, 1;1;; } MeshMaterialList { 1; 1; 0;; {Wall} } }\n"
+            + "Mesh Roof { 3; 0;1;0;, 1;1;0;, 0;2;0;; 1; 3;0,1,2;; MeshTextureCoords { 3; 0;0;, 1;0;, 1;1;; } MeshMaterialList { 1; 1; 0;; {Roof} } }\n");
+        Texture("wall.bmp", 16, 16, (x, y) => Color.Red);
+        Texture("roof.png", 8, 8, (x, y) => Color.Blue);
+        Call(main, "mnuConvertWizard_Click");
+        var wizard = Application.OpenForms.OfType<ConvertWizardForm>().Last();
+        if (withModel)
+            Call(wizard, "RaiseImportObject", Path.Combine(_folder, "tower.x"));
+        Field<TextBox>(wizard, "txtOutputFolder").Text = Path.Combine(_folder, "out");
+        return wizard;
+    }
+
+    [Theory]
+    [InlineData("optFSX", false, "roof.dds wall.dds", "lat=\"52.25\" lon=\"0\" alt=\"0\" altitudeIsAgl=\"TRUE\" pitch=\"0\" bank=\"0\" heading=\"45\"")]
+    [InlineData("optFS2004", true, "tower_atlas0.bmp", "SCENERY_OBJECT 52.25, 0, 0, 1, 45, 1,")]
+    public void ConvertWritesTexturesAndPlacedObject(string version, bool minimize, string textures, string placement)
+    {
+        using (var main = new MainForm())
+        using (var wizard = OpenWizard(main, true))
+        {
+            Field<RadioButton>(wizard, version).Checked = true;
+            Field<CheckBox>(wizard, "chkMinimizeAmountTextures").Checked = minimize;
+            var location = Field<LocationControl>(wizard, "locationControl1");
+            Field<NumericUpDown>(location, "txtLat").Value = 52.25m;
+            Field<NumericUpDown>(location, "txtHdg").Value = 45;
+
+            Call(wizard, "cmdConvert_Click");
+
+            Assert.Equal(textures, string.Join(" ", Directory.GetFiles(Path.Combine(_folder, "out", "texture")).Select(Path.GetFileName).OrderBy(f => f)));
+            Assert.Contains(placement, File.ReadAllText(Path.Combine(_folder, "out", "scenery", "tower.bgl")));
+            wizard.Close();
+            EvviRex.Interfaces.Events.EventDistributor.Instance.UnRegisterComponent(main);
+        }
+    }
+
+    [Theory]
+    [InlineData(false, "out", "tower")]
+    [InlineData(true, "missing", "tower")]
+    [InlineData(true, "out", "")]
+    public void ConvertWarnsAndWritesNothingWithoutObjectFolderOrName(bool withModel, string folder, string name)
+    {
+        using (var main = new MainForm())
+        using (var wizard = OpenWizard(main, withModel))
+        {
+            Field<TextBox>(wizard, "txtOutputFolder").Text = Path.Combine(_folder, folder);
+            if (withModel)
+                Field<TextBox>(wizard, "txtOutputName").Text = name;
+            string shown = null;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                shown = box?.Text;
+                box?.Close();
+            };
+            timer.Start();
+            Call(wizard, "cmdConvert_Click");
+            timer.Dispose();
+            Assert.NotNull(shown);
+            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(_folder, "out")));
+            wizard.Close();
+            EvviRex.Interfaces.Events.EventDistributor.Instance.UnRegisterComponent(main);
+        }
+    }
 
     [Fact]
     public void NamedLocationsAreAddedUpdatedChosenAndDeleted()
