@@ -4,16 +4,16 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using EvviRex.FSUtils;
-using EvviRex.Interfaces;
-using EvviRex.ObjectEditor;
-using EvviRex.ObjectModel3D;
-using EvviRex.ObjectReader;
+using EvviRex.Utils.FS;
+using EvviRex.Interfaces.Events;
+using EvviRex.Object.Processor;
+using EvviRex.Object.DataModel;
+using EvviRex.Object.Reader;
 using EvviRex.Utils;
 
 namespace EvviRex.ModelConverterX
 {
-	public class LODCreator : FormMemory, ReceiveObjectChanged, TransmitObjectChanged, TransmitDisplayLOD, ReceiveProgressMessage
+	public class LODCreator : FormMemory, IReceiveObjectChanged, ITransmitObjectChanged, ITransmitDisplayLOD, IReceiveProgressMessage
 	{
 		private ObjectModel mObj;
 		private readonly List<ILODCreator> mCreators;
@@ -324,7 +324,7 @@ namespace EvviRex.ModelConverterX
 
 			using (OpenFileDialog dlg = new OpenFileDialog())
 			{
-				dlg.Filter = ObjectReader.AllObjectReader.GetFilterString();
+				dlg.Filter = new AllObjectReader().GetFilterString();
 				dlg.FilterIndex = ModelConverterXSettings.Default.LastReaderIndex;
 
 				if (File.Exists(ModelConverterXSettings.Default.LastFile))
@@ -335,12 +335,12 @@ namespace EvviRex.ModelConverterX
 					ModelConverterXSettings.Default.LastReaderIndex = (int) dlg.FilterIndex;
 					pgbLOD.Value = 0;
 					pgbLOD.Visible = true;
-					ObjectReader.AllObjectReader reader = new ObjectReader.AllObjectReader(null);
+					AllObjectReader reader = new AllObjectReader();
 
-					Scenery scenery = reader.ReadDirect(dlg.FileName);
+					Scenery scenery = (Scenery) reader.ReadObject(dlg.FileName) ?? new Scenery();
 					// Progress bar is shown around the read, but since the read runs on the UI
 					// thread it is not repainted until the read returns.
-					reader.Dispose();
+					reader.CleanUp();
 
 					pgbLOD.Visible = false;
 

@@ -12,6 +12,9 @@ public class ModelPart : SceneGraphNodeContent
 {
     public Material Material { get; set; }
 
+    /// <summary>Marks a part without mesh that stands for a level of detail at which nothing is shown.</summary>
+    public bool EmptyLOD { get; set; }
+
     public List<Vector3D> Positions { get; private set; } = new List<Vector3D>();
 
     public List<Vector3D> Normals { get; private set; } = new List<Vector3D>();
