@@ -21,6 +21,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private readonly TextureCache _textureCache = new TextureCache();
     private readonly AllObjectWriter _objectWriter = new AllObjectWriter();
     private readonly AllSceneryWriter _sceneryWriter;
+    private readonly RendererState _rendererState = new RendererState();
     private Scenery _scenery = new Scenery();
 
     private MenuStrip menuStrip1;
@@ -30,6 +31,8 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private ToolStripMenuItem mnuOptions;
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
+    private ToolStripMenuItem mnuAnimationEditor;
+    private ToolStripMenuItem mnuAttachedObjectEditor;
     private ListBox lstEventLog;
 
     public MainForm()
@@ -38,6 +41,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         InitializeComponent();
         UpdateTitle();
         EventDistributor.Instance.RegisterComponent(this);
+        EventDistributor.Instance.RegisterComponent(_rendererState);
     }
 
     #region transmit events
@@ -159,9 +163,30 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         Close();
     }
 
+    private void mnuAnimationEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Animation Editor", "Open an object first");
+            return;
+        }
+        new AnimationEditorForm(_scenery.ActiveObjectModel, _rendererState.AnimationTime, _rendererState).Show(this);
+    }
+
+    private void mnuAttachedObjectEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Attached Object Editor", "Open an object first");
+            return;
+        }
+        new AttachedObjectEditor(_scenery.ActiveObjectModel).Show(this);
+    }
+
     protected override void OnFormClosed(FormClosedEventArgs e)
     {
         EventDistributor.Instance.UnRegisterComponent(this);
+        EventDistributor.Instance.UnRegisterComponent(_rendererState);
         _reader.CleanUp();
         base.OnFormClosed(e);
     }
@@ -175,6 +200,8 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuOptions = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuAttachedObjectEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
         this.menuStrip1.SuspendLayout();
         this.SuspendLayout();
@@ -227,8 +254,23 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         // 
         // mnuTools
         // 
+        this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuAnimationEditor,
+            this.mnuAttachedObjectEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
+        // 
+        // mnuAnimationEditor
+        // 
+        this.mnuAnimationEditor.Name = "mnuAnimationEditor";
+        this.mnuAnimationEditor.Text = "&Animation Editor...";
+        this.mnuAnimationEditor.Click += new System.EventHandler(this.mnuAnimationEditor_Click);
+        // 
+        // mnuAttachedObjectEditor
+        // 
+        this.mnuAttachedObjectEditor.Name = "mnuAttachedObjectEditor";
+        this.mnuAttachedObjectEditor.Text = "Attached &Object Editor...";
+        this.mnuAttachedObjectEditor.Click += new System.EventHandler(this.mnuAttachedObjectEditor_Click);
         // 
         // lstEventLog
         // 
