@@ -252,7 +252,7 @@ namespace EvviRex.ModelConverterX
                 this.tlstiPowerTwo.Checked = false;
                 this.tlstcTextureFormats.ComboBox.SelectedItem = TextureFormatWrite.BC3NOALPHA;
             }
-            else if (settings.PreferredFsVersion == FsVersion.Fsx2004)
+            else if (settings.PreferredFsVersion == FsVersion.MicrosoftFlightSimulator2004)
             {
                 this.tlstcTextureFormats.ComboBox.SelectedItem = TextureFormatWrite.DAA;
             }
@@ -877,7 +877,7 @@ namespace EvviRex.ModelConverterX
                         string.Empty,
                         newObj.Name,
                         false,
-                        TextureFormatWrite.DTX1,
+                        TextureFormatWrite.DDS_DXT1,
                         size,
                         this.chkRepeatingTextures.Checked,
                         Convert.ToInt32(this.txtBorder.Value),
@@ -950,7 +950,7 @@ namespace EvviRex.ModelConverterX
                 string.Empty,
                 newObj.Name,
                 false,
-                TextureFormatWrite.DTX1,
+                TextureFormatWrite.DDS_DXT1,
                 this._dcmOptimalSize,
                 this.chkRepeatingTextures.Checked,
                 Convert.ToInt32(this.txtBorder.Value),

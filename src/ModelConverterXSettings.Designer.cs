@@ -123,6 +123,18 @@ namespace EvviRex.ModelConverterX {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Normal")]
+        public global::EvviRex.Object.DataModel.MaterialViewMode LastMaterialViewMode {
+            get {
+                return ((global::EvviRex.Object.DataModel.MaterialViewMode)(this["LastMaterialViewMode"]));
+            }
+            set {
+                this["LastMaterialViewMode"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
         public bool LastOverwriteExistingTextures {
             get {
@@ -154,6 +166,18 @@ namespace EvviRex.ModelConverterX {
             }
             set {
                 this["LastTextureFolder"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("PowerTwo")]
+        public global::EvviRex.Texture.Writer.TextureSizeType LastTextureSizeMode {
+            get {
+                return ((global::EvviRex.Texture.Writer.TextureSizeType)(this["LastTextureSizeMode"]));
+            }
+            set {
+                this["LastTextureSizeMode"] = value;
             }
         }
         

@@ -18,6 +18,12 @@ public class MaterialTemplate
 {
     public string Name { get; set; } = string.Empty;
 
+    /// <summary>The file the template was read from or saved to.</summary>
+    public string FileName { get; set; } = string.Empty;
+
+    /// <summary>The templates folder beside the program.</summary>
+    public static string DefaultFolder => System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates");
+
     /// <summary>Property name and value as text, in the order they are applied.</summary>
     public List<KeyValuePair<string, string>> Values { get; } = new List<KeyValuePair<string, string>>();
 
@@ -25,7 +31,7 @@ public class MaterialTemplate
     public static List<MaterialTemplate> GetTemplates(ITextureCache textureCache, string path)
     {
         if (string.IsNullOrEmpty(path))
-            path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates");
+            path = DefaultFolder;
         if (!Directory.Exists(path))
             return new List<MaterialTemplate>();
         return Directory.GetFiles(path, "*.mcxmat").OrderBy(f => f).Select(f => Load(new MaterialTemplate(), f)).ToList();
@@ -35,6 +41,7 @@ public class MaterialTemplate
     {
         var root = XElement.Load(filename);
         template.Name = (string)root.Attribute("Name") ?? System.IO.Path.GetFileNameWithoutExtension(filename);
+        template.FileName = filename;
         foreach (var property in root.Elements("Property"))
             template.Values.Add(new KeyValuePair<string, string>((string)property.Attribute("Name"), (string)property.Attribute("Value")));
         return template;
@@ -44,6 +51,7 @@ public class MaterialTemplate
     {
         new XElement("MaterialTemplate", new XAttribute("Name", Name),
             Values.Select(v => new XElement("Property", new XAttribute("Name", v.Key), new XAttribute("Value", v.Value)))).Save(filename);
+        FileName = filename;
     }
 
     /// <summary>Sets the template's values on the material; properties the material lacks are skipped.</summary>
