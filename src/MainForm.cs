@@ -7,6 +7,7 @@ using EvviRex.Interfaces.Interfaces;
 using EvviRex.Object.Reader;
 using EvviRex.Object.Writer;
 using EvviRex.Texture.Object;
+using EvviRex.Texture.Writer;
 
 namespace EvviRex.ModelConverterX;
 
@@ -19,6 +20,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
 {
     private readonly AllObjectReader _reader = new AllObjectReader();
     private readonly TextureCache _textureCache = new TextureCache();
+    private readonly AllTextureWriter _textureWriter = new AllTextureWriter();
     private readonly AllObjectWriter _objectWriter = new AllObjectWriter();
     private readonly AllSceneryWriter _sceneryWriter;
     private Scenery _scenery = new Scenery();
@@ -30,6 +32,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private ToolStripMenuItem mnuOptions;
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
+    private ToolStripMenuItem mnuMaterialEditor;
     private ListBox lstEventLog;
 
     public MainForm()
@@ -154,6 +157,16 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
             form.ShowDialog(this);
     }
 
+    private void mnuMaterialEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Material Editor", "Open an object first");
+            return;
+        }
+        new MaterialEditorForm(_scenery.ActiveObjectModel, _textureCache, _textureWriter).Show(this);
+    }
+
     private void mnuExit_Click(object sender, EventArgs e)
     {
         Close();
@@ -175,6 +188,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuOptions = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuMaterialEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
         this.menuStrip1.SuspendLayout();
         this.SuspendLayout();
@@ -227,8 +241,16 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         // 
         // mnuTools
         // 
+        this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuMaterialEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
+        // 
+        // mnuMaterialEditor
+        // 
+        this.mnuMaterialEditor.Name = "mnuMaterialEditor";
+        this.mnuMaterialEditor.Text = "&Material Editor...";
+        this.mnuMaterialEditor.Click += new System.EventHandler(this.mnuMaterialEditor_Click);
         // 
         // lstEventLog
         // 

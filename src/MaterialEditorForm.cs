@@ -500,7 +500,7 @@ namespace EvviRex.ModelConverterX
                         if (attrs.Length == 0 || !(attrs[0] as MsfsMaterialType).Supports(type))
                         {
                             dtd.RemoveProperty(property.Name);
-                            if (_lastProperty != null && _lastProperty.PropertyDescriptor.Name == property.Name)
+                            if (_lastProperty?.PropertyDescriptor?.Name == property.Name)
                             {
                                 _lastProperty = null;
                             }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace EvviRex.Object.Processor;
 
-/// <summary>Finds the pairs of materials of a model that differ in only a few properties.</summary>
+/// <summary>Finds the pairs of materials of a model that differ in only a few properties, both textured or both not.</summary>
 public class OptimizeMaterial
 {
     /// <summary>Materials differing in more properties than this are not similar.</summary>
@@ -24,7 +24,7 @@ public class OptimizeMaterial
             for (int j = i + 1; j < materials.Count; j++)
             {
                 int count = materials[i].DetailedCompare(materials[j]).Count;
-                if (count > 0 && count <= MaxDifferences)
+                if (count > 0 && count <= MaxDifferences && materials[i].HasTextures() == materials[j].HasTextures())
                     pairs.Add(new SimilarMaterialPair(_objectModel, materials[i], materials[j]));
             }
         return pairs;
