@@ -14,6 +14,8 @@ public class TextureConverterForm : Form
 
     public TextureConverterForm(ITextureImage image)
     {
+        // The size is set first: anchored controls keep their distances to the edges from here on.
+        ClientSize = new System.Drawing.Size(384, 366);
         _image = image;
         var picture = new PictureBox
         {
@@ -30,7 +32,6 @@ public class TextureConverterForm : Form
         cmdSave.Click += this.cmdSave_Click;
         cmbFormat.DataSource = Enum.GetValues(typeof(TextureFormatWrite));
         Controls.AddRange(new Control[] { picture, lblInfo, cmbFormat, cmdSave });
-        ClientSize = new System.Drawing.Size(384, 366);
         Text = "Texture - " + Path.GetFileName(image.Path);
     }
 

@@ -20,6 +20,8 @@ public class TextureSelectForm : Form
 
     public TextureSelectForm(ObjectModel objectModel, List<string> selectedTextures, ITextureCache textureCache)
     {
+        // The size is set first: anchored controls keep their distances to the edges from here on.
+        ClientSize = new System.Drawing.Size(384, 357);
         var cmdOK = new Button { Text = "OK", DialogResult = DialogResult.OK, Anchor = AnchorStyles.Bottom | AnchorStyles.Right, Location = new System.Drawing.Point(216, 322) };
         var cmdCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Bottom | AnchorStyles.Right, Location = new System.Drawing.Point(297, 322) };
         lstTextures.Columns.Add("Texture", 330);
@@ -38,7 +40,6 @@ public class TextureSelectForm : Form
         Controls.AddRange(new Control[] { lstTextures, cmdOK, cmdCancel });
         AcceptButton = cmdOK;
         CancelButton = cmdCancel;
-        ClientSize = new System.Drawing.Size(384, 357);
         MinimizeBox = ShowInTaskbar = false;
         StartPosition = FormStartPosition.CenterParent;
         Text = "Select textures";

@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace EvviRex.Utils;
@@ -8,7 +7,7 @@ namespace EvviRex.Utils;
 public class ToolStripCheckBox : ToolStripControlHost
 {
     public ToolStripCheckBox()
-        : base(new CheckBox { BackColor = Color.Transparent })
+        : base(new CheckBox())
     {
         CheckBox.CheckedChanged += (sender, e) => CheckedChanged?.Invoke(this, e);
     }
