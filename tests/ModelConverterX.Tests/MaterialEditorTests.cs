@@ -209,11 +209,11 @@ public class MaterialEditorTests : IDisposable
         converter.AeroFly2Fs();
         Assert.Equal(64, material.SpecularPower);
 
-        // X-Plane: the gloss goes into the normal map's alpha and back.
+        // X-Plane: the gloss becomes a ratio and goes into the normal map's alpha, and back from there.
         converter.Fs2XPlane();
+        Assert.Equal(0.5, material.SpecularPower);
         Assert.Equal(Color.FromArgb(127, 255, 191, 255), Normal());
         Assert.Equal("", material.DetailTexture);
-        material.SpecularPower = 0;
         converter.XPlane2Fs();
         Assert.Equal(127 / 255.0 * 128, material.SpecularPower, 6);
         Assert.Equal(Color.FromArgb(255, 255, 64, 255), Normal());

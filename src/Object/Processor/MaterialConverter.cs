@@ -31,17 +31,21 @@ public class MaterialConverter
 
     public void AeroFly2Fs() => Convert(m => m.SpecularPower *= FullGlossPower, null);
 
-    /// <summary>X-Plane reads the shininess from the normal map's alpha and has no detail or specular textures.</summary>
+    /// <summary>
+    /// X-Plane holds the specular power as a ratio from 0 to 1, reads the shininess from the normal map's alpha and
+    /// has no detail or specular textures.
+    /// </summary>
     public void Fs2XPlane() => Convert(m =>
     {
+        m.SpecularPower = Gloss(m);
         m.DetailTexture = m.SpecularTexture = string.Empty;
     }, (users, image) => image.SetChannel(TextureChannel.A, (byte)(Gloss(users[0]) * 255)));
 
-    public void XPlane2Fs() => Convert(null, (users, image) =>
+    public void XPlane2Fs() => Convert(m => m.SpecularPower *= FullGlossPower, (users, image) =>
     {
         byte[] pixels = TextureImage.From(image).GetPixels();
-        double power = Enumerable.Range(0, pixels.Length / 4).Average(i => pixels[i * 4 + 3]) / 255 * FullGlossPower;
-        users.ForEach(m => m.SpecularPower = power);
+        double ratio = Enumerable.Range(0, pixels.Length / 4).Average(i => pixels[i * 4 + 3]) / 255;
+        users.ForEach(m => m.SpecularPower = ratio);
         image.SetChannel(TextureChannel.A, byte.MaxValue);
     }, true);
 
