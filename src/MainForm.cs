@@ -19,11 +19,11 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     IReceiveEventLogMessages, ITransmitObjectChanged, ITransmitSceneryChanged, ITransmitLoadPreviewState
 {
     private readonly AllObjectReader _reader = new AllObjectReader();
-    private readonly RendererState _rendererState = new RendererState();
     private readonly TextureCache _textureCache = new TextureCache();
+    private readonly AllTextureWriter _textureWriter = new AllTextureWriter();
     private readonly AllObjectWriter _objectWriter = new AllObjectWriter();
     private readonly AllSceneryWriter _sceneryWriter;
-    private readonly AllTextureWriter _textureWriter = new AllTextureWriter();
+    private readonly RendererState _rendererState = new RendererState();
     private Scenery _scenery = new Scenery();
 
     private MenuStrip menuStrip1;
@@ -34,6 +34,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
     private ToolStripMenuItem mnuConvertWizard;
+    private ToolStripMenuItem mnuMaterialEditor;
     private ToolStripMenuItem mnuAnimationEditor;
     private ToolStripMenuItem mnuAttachedObjectEditor;
     private ListBox lstEventLog;
@@ -170,6 +171,16 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Open Convert Wizard");
     }
 
+    private void mnuMaterialEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Material Editor", "Open an object first");
+            return;
+        }
+        new MaterialEditorForm(_scenery.ActiveObjectModel, _textureCache, _textureWriter).Show(this);
+    }
+
     private void mnuExit_Click(object sender, EventArgs e)
     {
         Close();
@@ -213,6 +224,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuConvertWizard = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuMaterialEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAttachedObjectEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
@@ -269,6 +281,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         // 
         this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuConvertWizard,
+            this.mnuMaterialEditor,
             this.mnuAnimationEditor,
             this.mnuAttachedObjectEditor});
         this.mnuTools.Name = "mnuTools";
@@ -279,6 +292,12 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuConvertWizard.Name = "mnuConvertWizard";
         this.mnuConvertWizard.Text = "&Convert Wizard...";
         this.mnuConvertWizard.Click += new System.EventHandler(this.mnuConvertWizard_Click);
+        // 
+        // mnuMaterialEditor
+        // 
+        this.mnuMaterialEditor.Name = "mnuMaterialEditor";
+        this.mnuMaterialEditor.Text = "&Material Editor...";
+        this.mnuMaterialEditor.Click += new System.EventHandler(this.mnuMaterialEditor_Click);
         // 
         // mnuAnimationEditor
         // 

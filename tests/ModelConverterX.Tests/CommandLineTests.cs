@@ -66,6 +66,14 @@ Mesh Roof { 3; 0;1;0;, 1;1;0;, 1;1;1;; 1; 3;0,1,2;; MeshMaterialList { 1; 1; 0;;
         return output.ToString();
     }
 
+    /// <summary>A main window that takes no part in the events of the tests running beside this one.</summary>
+    private static MainForm NewMainForm()
+    {
+        var form = new MainForm();
+        EventDistributor.Instance.UnRegisterComponent(form);
+        return form;
+    }
+
     private static string Describe(ObjectModel model) => string.Join("\n", model.PartList.Select(p =>
         $"LOD{p.LOD} {p.Material.Name} {p.Material.DiffuseTexture} {p.TriangleCount} " +
         string.Join(" ", p.Positions.Select(p.GetWorldTransformation().TransformPoint).Select(v => $"{v.X:0.###},{v.Y:0.###},{v.Z:0.###}")))) +
@@ -157,16 +165,10 @@ Mesh Roof { 3; 0;1;0;, 1;1;0;, 1;1;1;; 1; 3;0,1,2;; MeshMaterialList { 1; 1; 0;;
         var model = scenery.ActiveObjectModel;
         scenery.AddItem(new ObjectPlacement(52.5, -4.25, model.Guid, ImageComplexity.VeryDense)
             { Altitude = 10, AltIsAgl = false, Heading = 90, Scale = 2, NoCrash = true, NoAutogenSuppresion = true });
-        var form = new MainForm();
-        try
+        using (var form = NewMainForm())
         {
             foreach (var index in new[] { 0, 3 })
                 form.OnExportScenery(new ExporterParametersScenery { FileName = Path.Combine(_folder, index + ".bgl"), ExporterIndex = index, Scenery = scenery });
-        }
-        finally
-        {
-            EventDistributor.Instance.UnRegisterComponent(form);
-            form.Dispose();
         }
         Assert.Contains("SCENERY_OBJECT 52.5, -4.25, 10, 0, 90, 2, 4, 1, 1, MODEL_a", File.ReadAllText(Path.Combine(_folder, "0.bgl")));
         Assert.Contains($"<SceneryObject lat=\"52.5\" lon=\"-4.25\" alt=\"10\" altitudeIsAgl=\"FALSE\" pitch=\"0\" bank=\"0\" heading=\"90\" " +
@@ -213,16 +215,10 @@ Mesh Roof { 3; 0;1;0;, 1;1;0;, 1;1;1;; 1; 3;0,1,2;; MeshMaterialList { 1; 1; 0;;
     {
         var input = Write("a.x", Model);
         var output = Path.Combine(_folder, "export.x");
-        var form = new MainForm();
-        try
+        using (var form = NewMainForm())
         {
-            form.OnImportObject(input);
+            form.OnSceneryChanged(SceneryChangeLevel.Undefined, new AllObjectReader().ReadObject(input));
             typeof(MainForm).GetMethod("ExportActiveObject", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { output, ShortFormat.X });
-        }
-        finally
-        {
-            EventDistributor.Instance.UnRegisterComponent(form);
-            form.Dispose();
         }
         Assert.Equal(Describe(Read(input)), Describe(Read(output)));
     }
