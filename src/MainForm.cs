@@ -3,7 +3,11 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using EvviRex.Interfaces.Events;
 using EvviRex.Object.DataModel;
+using EvviRex.Interfaces.Interfaces;
 using EvviRex.Object.Reader;
+using EvviRex.Object.Writer;
+using EvviRex.Texture.Object;
+using EvviRex.Texture.Writer;
 
 namespace EvviRex.ModelConverterX;
 
@@ -11,25 +15,38 @@ namespace EvviRex.ModelConverterX;
 /// The main window: it holds the current scenery and the services, opens the tool windows and shows the
 /// event log. The tool windows talk to it through the EventDistributor.
 /// </summary>
-public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IReceiveSceneryChanged,
+public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IReceiveObjectChanged, IReceiveSceneryChanged,
     IReceiveEventLogMessages, ITransmitObjectChanged, ITransmitSceneryChanged, ITransmitLoadPreviewState
 {
     private readonly AllObjectReader _reader = new AllObjectReader();
+    private readonly TextureCache _textureCache = new TextureCache();
+    private readonly AllTextureWriter _textureWriter = new AllTextureWriter();
+    private readonly AllObjectWriter _objectWriter = new AllObjectWriter();
+    private readonly AllSceneryWriter _sceneryWriter;
+    private readonly RendererState _rendererState = new RendererState();
     private Scenery _scenery = new Scenery();
 
     private MenuStrip menuStrip1;
     private ToolStripMenuItem mnuFile;
     private ToolStripMenuItem mnuOpen;
+    private ToolStripMenuItem mnuExport;
+    private ToolStripMenuItem mnuOptions;
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
+    private ToolStripMenuItem mnuConvertWizard;
     private ToolStripMenuItem mnuSceneryObjectsEditor;
+    private ToolStripMenuItem mnuMaterialEditor;
+    private ToolStripMenuItem mnuAnimationEditor;
+    private ToolStripMenuItem mnuAttachedObjectEditor;
     private ListBox lstEventLog;
 
     public MainForm()
     {
+        _sceneryWriter = new AllSceneryWriter(_textureCache);
         InitializeComponent();
         UpdateTitle();
         EventDistributor.Instance.RegisterComponent(this);
+        EventDistributor.Instance.RegisterComponent(_rendererState);
     }
 
     #region transmit events
@@ -50,14 +67,16 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         var scenery = _reader.ReadObject(filename) as Scenery;
         LoadPreviewStateChanged?.Invoke(false);
         if (scenery == null)
-        {
-            EventDistributor.Instance.LogMessage("Import", "Could not read " + filename);
-            return;
-        }
+            return; // the reader has logged why
         _scenery = scenery;
         SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
         ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Import object");
         EventDistributor.Instance.LogMessage("Import", $"Read {_scenery.ActiveObjectModel?.Name} from {filename}");
+    }
+
+    public void OnExportScenery(ExporterParametersScenery parameters)
+    {
+        _sceneryWriter.Write(parameters.Scenery, parameters.FileName, _sceneryWriter.GetShortFormats()[parameters.ExporterIndex], true);
     }
 
     public void OnObjectChanged(ObjectChangeLevel level, object obj, object sender, string changeDescription)
@@ -118,9 +137,54 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         OnImportObject(filename);
     }
 
+    private void mnuFile_DropDownOpening(object sender, EventArgs e)
+    {
+        mnuExport.Enabled = _scenery.ActiveObjectModel != null;
+    }
+
+    private void mnuExport_Click(object sender, EventArgs e)
+    {
+        using (var dialog = new SaveFileDialogOptions(_objectWriter))
+        {
+            if (dialog.ShowDialog(this))
+                ExportActiveObject(dialog.FileName, dialog.SelectedFormat);
+        }
+    }
+
+    private void ExportActiveObject(string filename, ShortFormat format)
+    {
+        _objectWriter.Write(_scenery.ActiveObjectModel, filename, format, true);
+        EventDistributor.Instance.LogMessage("Export", $"Wrote {_scenery.ActiveObjectModel.Name} to {filename}");
+    }
+
+    private void mnuOptions_Click(object sender, EventArgs e)
+    {
+        using (var form = new SettingsForm("Options", true, Program.SettingsWrappers()))
+            form.ShowDialog(this);
+    }
+
+    private void mnuConvertWizard_Click(object sender, EventArgs e)
+    {
+        new ConvertWizardForm(_textureCache, _textureWriter, _reader, _sceneryWriter).Show(this);
+        // The new window (and its location control) learns the current scenery and active object.
+        if (_scenery.ActiveObjectModel == null) return;
+        SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
+        ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Open Convert Wizard");
+    }
+
     private void mnuSceneryObjectsEditor_Click(object sender, EventArgs e)
     {
         new SceneryObjectsEditor(_scenery, _reader, _reader).Show(this);
+    }
+
+    private void mnuMaterialEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Material Editor", "Open an object first");
+            return;
+        }
+        new MaterialEditorForm(_scenery.ActiveObjectModel, _textureCache, _textureWriter).Show(this);
     }
 
     private void mnuExit_Click(object sender, EventArgs e)
@@ -128,9 +192,30 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         Close();
     }
 
+    private void mnuAnimationEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Animation Editor", "Open an object first");
+            return;
+        }
+        new AnimationEditorForm(_scenery.ActiveObjectModel, _rendererState.AnimationTime, _rendererState).Show(this);
+    }
+
+    private void mnuAttachedObjectEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Attached Object Editor", "Open an object first");
+            return;
+        }
+        new AttachedObjectEditor(_scenery.ActiveObjectModel).Show(this);
+    }
+
     protected override void OnFormClosed(FormClosedEventArgs e)
     {
         EventDistributor.Instance.UnRegisterComponent(this);
+        EventDistributor.Instance.UnRegisterComponent(_rendererState);
         _reader.CleanUp();
         base.OnFormClosed(e);
     }
@@ -140,9 +225,15 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.menuStrip1 = new System.Windows.Forms.MenuStrip();
         this.mnuFile = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuOpen = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuExport = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuOptions = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuConvertWizard = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuSceneryObjectsEditor = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuMaterialEditor = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuAttachedObjectEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
         this.menuStrip1.SuspendLayout();
         this.SuspendLayout();
@@ -161,9 +252,12 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         // 
         this.mnuFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuOpen,
+            this.mnuExport,
+            this.mnuOptions,
             this.mnuExit});
         this.mnuFile.Name = "mnuFile";
         this.mnuFile.Text = "&File";
+        this.mnuFile.DropDownOpening += new System.EventHandler(this.mnuFile_DropDownOpening);
         // 
         // mnuOpen
         // 
@@ -171,6 +265,18 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.mnuOpen.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.O)));
         this.mnuOpen.Text = "&Open...";
         this.mnuOpen.Click += new System.EventHandler(this.mnuOpen_Click);
+        // 
+        // mnuExport
+        // 
+        this.mnuExport.Name = "mnuExport";
+        this.mnuExport.Text = "&Export...";
+        this.mnuExport.Click += new System.EventHandler(this.mnuExport_Click);
+        // 
+        // mnuOptions
+        // 
+        this.mnuOptions.Name = "mnuOptions";
+        this.mnuOptions.Text = "O&ptions...";
+        this.mnuOptions.Click += new System.EventHandler(this.mnuOptions_Click);
         // 
         // mnuExit
         // 
@@ -181,15 +287,43 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         // mnuTools
         // 
         this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.mnuSceneryObjectsEditor});
+            this.mnuConvertWizard,
+            this.mnuSceneryObjectsEditor,
+            this.mnuMaterialEditor,
+            this.mnuAnimationEditor,
+            this.mnuAttachedObjectEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
+        // 
+        // mnuConvertWizard
+        // 
+        this.mnuConvertWizard.Name = "mnuConvertWizard";
+        this.mnuConvertWizard.Text = "&Convert Wizard...";
+        this.mnuConvertWizard.Click += new System.EventHandler(this.mnuConvertWizard_Click);
         // 
         // mnuSceneryObjectsEditor
         // 
         this.mnuSceneryObjectsEditor.Name = "mnuSceneryObjectsEditor";
-        this.mnuSceneryObjectsEditor.Text = "&Scenery Objects Editor";
+        this.mnuSceneryObjectsEditor.Text = "&Scenery Objects Editor...";
         this.mnuSceneryObjectsEditor.Click += new System.EventHandler(this.mnuSceneryObjectsEditor_Click);
+        // 
+        // mnuMaterialEditor
+        // 
+        this.mnuMaterialEditor.Name = "mnuMaterialEditor";
+        this.mnuMaterialEditor.Text = "&Material Editor...";
+        this.mnuMaterialEditor.Click += new System.EventHandler(this.mnuMaterialEditor_Click);
+        // 
+        // mnuAnimationEditor
+        // 
+        this.mnuAnimationEditor.Name = "mnuAnimationEditor";
+        this.mnuAnimationEditor.Text = "&Animation Editor...";
+        this.mnuAnimationEditor.Click += new System.EventHandler(this.mnuAnimationEditor_Click);
+        // 
+        // mnuAttachedObjectEditor
+        // 
+        this.mnuAttachedObjectEditor.Name = "mnuAttachedObjectEditor";
+        this.mnuAttachedObjectEditor.Text = "Attached &Object Editor...";
+        this.mnuAttachedObjectEditor.Click += new System.EventHandler(this.mnuAttachedObjectEditor_Click);
         // 
         // lstEventLog
         // 

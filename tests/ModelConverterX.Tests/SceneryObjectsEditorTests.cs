@@ -76,7 +76,7 @@ public class SceneryObjectsEditorTests : IDisposable
             main.Show();
             main.OnImportObject(Model("a"));
             ((ToolStripMenuItem)main.MainMenuStrip.Items[1]).DropDownItems.Cast<ToolStripItem>()
-                .Single(i => i.Text == "&Scenery Objects Editor").PerformClick();
+                .Single(i => i.Text == "&Scenery Objects Editor...").PerformClick();
             var editor = (SceneryObjectsEditor)main.OwnedForms.Single();
             var list = Field<ListView>(editor, "lstObjects");
             var scenery = Field<Scenery>(editor, "_currentScenery");
