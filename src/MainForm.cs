@@ -33,6 +33,9 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private ToolStripMenuItem mnuOptions;
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
+    private ToolStripMenuItem mnuConvertWizard;
+    private ToolStripMenuItem mnuSceneryObjectsEditor;
+    private ToolStripMenuItem mnuMaterialEditor;
     private ToolStripMenuItem mnuAnimationEditor;
     private ToolStripMenuItem mnuGroundPolyWizard;
     private ToolStripMenuItem mnuBuildingCreator;
@@ -167,6 +170,30 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         new BuildingCreatorWizard().Show(this);
     }
 
+    private void mnuConvertWizard_Click(object sender, EventArgs e)
+    {
+        new ConvertWizardForm(_textureCache, _textureWriter, _reader, _sceneryWriter).Show(this);
+        // The new window (and its location control) learns the current scenery and active object.
+        if (_scenery.ActiveObjectModel == null) return;
+        SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
+        ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Open Convert Wizard");
+    }
+
+    private void mnuSceneryObjectsEditor_Click(object sender, EventArgs e)
+    {
+        new SceneryObjectsEditor(_scenery, _reader, _reader).Show(this);
+    }
+
+    private void mnuMaterialEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Material Editor", "Open an object first");
+            return;
+        }
+        new MaterialEditorForm(_scenery.ActiveObjectModel, _textureCache, _textureWriter).Show(this);
+    }
+
     private void mnuExit_Click(object sender, EventArgs e)
     {
         Close();
@@ -214,6 +241,9 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuOptions = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuConvertWizard = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuSceneryObjectsEditor = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuMaterialEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuGroundPolyWizard = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuBuildingCreator = new System.Windows.Forms.ToolStripMenuItem();
@@ -271,12 +301,33 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         // mnuTools
         // 
         this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuConvertWizard,
             this.mnuGroundPolyWizard,
             this.mnuBuildingCreator,
+            this.mnuSceneryObjectsEditor,
+            this.mnuMaterialEditor,
             this.mnuAnimationEditor,
             this.mnuAttachedObjectEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
+        // 
+        // mnuConvertWizard
+        // 
+        this.mnuConvertWizard.Name = "mnuConvertWizard";
+        this.mnuConvertWizard.Text = "&Convert Wizard...";
+        this.mnuConvertWizard.Click += new System.EventHandler(this.mnuConvertWizard_Click);
+        // 
+        // mnuSceneryObjectsEditor
+        // 
+        this.mnuSceneryObjectsEditor.Name = "mnuSceneryObjectsEditor";
+        this.mnuSceneryObjectsEditor.Text = "&Scenery Objects Editor...";
+        this.mnuSceneryObjectsEditor.Click += new System.EventHandler(this.mnuSceneryObjectsEditor_Click);
+        // 
+        // mnuMaterialEditor
+        // 
+        this.mnuMaterialEditor.Name = "mnuMaterialEditor";
+        this.mnuMaterialEditor.Text = "&Material Editor...";
+        this.mnuMaterialEditor.Click += new System.EventHandler(this.mnuMaterialEditor_Click);
         // 
         // mnuAnimationEditor
         // 
