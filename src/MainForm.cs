@@ -212,6 +212,10 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private void mnuGroundPolyWizard_Click(object sender, EventArgs e)
     {
         new GroundPolyWizard(_textureCache, _textureWriter, _reader).Show(this);
+        // The new window (and its location control) learns the current scenery and active object.
+        if (_scenery.ActiveObjectModel == null) return;
+        SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
+        ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Open Ground Polygon Wizard");
     }
 
     private void mnuAttachedObjectEditor_Click(object sender, EventArgs e)
