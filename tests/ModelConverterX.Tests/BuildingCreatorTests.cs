@@ -8,6 +8,7 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
+[Collection("Message boxes")] // Mono stalls when two threads show modal boxes at once: such tests run one after another.
 public class BuildingCreatorTests
 {
     /// <summary>Enters the sizes in a new Building Creator Wizard beside a main window, presses Create and returns the main window's scenery and the caption of the message box shown, if any.</summary>
@@ -19,7 +20,7 @@ public class BuildingCreatorTests
         var timer = new Timer { Interval = 100 };
         timer.Tick += (s, e) =>
         {
-            var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != main && f != wizard);
+            var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !f.InvokeRequired && f.Text == "Building Creator");
             if (box == null) return;
             shown = box.Text;
             box.Close();
@@ -30,9 +31,10 @@ public class BuildingCreatorTests
             string[] names = { "numLength", "numWidth", "numWallHeight", "numRoofHeight" };
             for (int i = 0; i < 4; i++)
                 ((NumericUpDown)wizard.Controls.Find(names[i], true)[0]).Value = values[i];
-            wizard.Show();
             timer.Start();
-            ((Button)wizard.Controls.Find("btnCreate", true)[0]).PerformClick();
+            // The Create button's handler: the wizard is not shown, so its button takes no click.
+            var control = wizard.Controls.Find("buildingCreatorControl1", true)[0];
+            control.GetType().GetMethod("btnCreate_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { null, null });
             message = shown;
             return (Scenery)typeof(MainForm).GetField("_scenery", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
         }

@@ -12,6 +12,7 @@ namespace EvviRex.ModelConverterX.Tests;
 /// CheckInstallation against the registry values of the Visual C++ 2022 redistributable and the tools folder
 /// of the test output. The machine's registry values and the tool are put back after each test.
 /// </summary>
+[Collection("Message boxes")]
 public class InstallationTests : IDisposable
 {
     private const string RedistKey = @"SOFTWARE\Microsoft\VisualStudio\14.0\VC\Runtimes\x64";
