@@ -15,6 +15,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
     IReceiveEventLogMessages, ITransmitObjectChanged, ITransmitSceneryChanged, ITransmitLoadPreviewState
 {
     private readonly AllObjectReader _reader = new AllObjectReader();
+    private readonly RendererState _rendererState = new RendererState();
     private Scenery _scenery = new Scenery();
 
     private MenuStrip menuStrip1;
@@ -23,6 +24,8 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
     private ToolStripMenuItem mnuBuildingCreator;
+    private ToolStripMenuItem mnuAnimationEditor;
+    private ToolStripMenuItem mnuAttachedObjectEditor;
     private ListBox lstEventLog;
 
     public MainForm()
@@ -30,6 +33,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         InitializeComponent();
         UpdateTitle();
         EventDistributor.Instance.RegisterComponent(this);
+        EventDistributor.Instance.RegisterComponent(_rendererState);
     }
 
     #region transmit events
@@ -125,9 +129,30 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         Close();
     }
 
+    private void mnuAnimationEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Animation Editor", "Open an object first");
+            return;
+        }
+        new AnimationEditorForm(_scenery.ActiveObjectModel, _rendererState.AnimationTime, _rendererState).Show(this);
+    }
+
+    private void mnuAttachedObjectEditor_Click(object sender, EventArgs e)
+    {
+        if (_scenery.ActiveObjectModel == null)
+        {
+            EventDistributor.Instance.LogMessage("Attached Object Editor", "Open an object first");
+            return;
+        }
+        new AttachedObjectEditor(_scenery.ActiveObjectModel).Show(this);
+    }
+
     protected override void OnFormClosed(FormClosedEventArgs e)
     {
         EventDistributor.Instance.UnRegisterComponent(this);
+        EventDistributor.Instance.UnRegisterComponent(_rendererState);
         _reader.CleanUp();
         base.OnFormClosed(e);
     }
@@ -140,6 +165,8 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuBuildingCreator = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuAttachedObjectEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
         this.menuStrip1.SuspendLayout();
         this.SuspendLayout();
@@ -178,7 +205,9 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         // mnuTools
         // 
         this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.mnuBuildingCreator});
+            this.mnuBuildingCreator,
+            this.mnuAnimationEditor,
+            this.mnuAttachedObjectEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
         // 
@@ -187,6 +216,18 @@ public class MainForm : Form, IReceiveImportObject, IReceiveObjectChanged, IRece
         this.mnuBuildingCreator.Name = "mnuBuildingCreator";
         this.mnuBuildingCreator.Text = "&Building Creator Wizard...";
         this.mnuBuildingCreator.Click += new System.EventHandler(this.mnuBuildingCreator_Click);
+        // 
+        // mnuAnimationEditor
+        // 
+        this.mnuAnimationEditor.Name = "mnuAnimationEditor";
+        this.mnuAnimationEditor.Text = "&Animation Editor...";
+        this.mnuAnimationEditor.Click += new System.EventHandler(this.mnuAnimationEditor_Click);
+        // 
+        // mnuAttachedObjectEditor
+        // 
+        this.mnuAttachedObjectEditor.Name = "mnuAttachedObjectEditor";
+        this.mnuAttachedObjectEditor.Text = "Attached &Object Editor...";
+        this.mnuAttachedObjectEditor.Click += new System.EventHandler(this.mnuAttachedObjectEditor_Click);
         // 
         // lstEventLog
         // 

@@ -8,7 +8,6 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-[Collection("Message boxes")] // Mono stalls when two threads show modal boxes at once: such tests run one after another.
 public class BuildingCreatorTests
 {
     /// <summary>Enters the sizes in a new Building Creator Wizard beside a main window, presses Create and returns the main window's scenery and the caption of the message box shown, if any.</summary>
