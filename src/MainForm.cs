@@ -33,6 +33,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private ToolStripMenuItem mnuOptions;
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
+    private ToolStripMenuItem mnuConvertWizard;
     private ToolStripMenuItem mnuBuildingCreator;
     private ToolStripMenuItem mnuMaterialEditor;
     private ToolStripMenuItem mnuAnimationEditor;
@@ -167,6 +168,15 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
             form.ShowDialog(this);
     }
 
+    private void mnuConvertWizard_Click(object sender, EventArgs e)
+    {
+        new ConvertWizardForm(_textureCache, _textureWriter, _reader, _sceneryWriter).Show(this);
+        // The new window (and its location control) learns the current scenery and active object.
+        if (_scenery.ActiveObjectModel == null) return;
+        SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
+        ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Open Convert Wizard");
+    }
+
     private void mnuMaterialEditor_Click(object sender, EventArgs e)
     {
         if (_scenery.ActiveObjectModel == null)
@@ -219,6 +229,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuOptions = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuConvertWizard = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuBuildingCreator = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuMaterialEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
@@ -276,12 +287,19 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         // mnuTools
         // 
         this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mnuConvertWizard,
             this.mnuBuildingCreator,
             this.mnuMaterialEditor,
             this.mnuAnimationEditor,
             this.mnuAttachedObjectEditor});
         this.mnuTools.Name = "mnuTools";
         this.mnuTools.Text = "&Tools";
+        // 
+        // mnuConvertWizard
+        // 
+        this.mnuConvertWizard.Name = "mnuConvertWizard";
+        this.mnuConvertWizard.Text = "&Convert Wizard...";
+        this.mnuConvertWizard.Click += new System.EventHandler(this.mnuConvertWizard_Click);
         // 
         // mnuBuildingCreator
         // 
