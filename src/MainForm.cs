@@ -35,6 +35,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private ToolStripMenuItem mnuTools;
     private ToolStripMenuItem mnuConvertWizard;
     private ToolStripMenuItem mnuBuildingCreator;
+    private ToolStripMenuItem mnuSceneryObjectsEditor;
     private ToolStripMenuItem mnuMaterialEditor;
     private ToolStripMenuItem mnuAnimationEditor;
     private ToolStripMenuItem mnuAttachedObjectEditor;
@@ -177,6 +178,11 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Open Convert Wizard");
     }
 
+    private void mnuSceneryObjectsEditor_Click(object sender, EventArgs e)
+    {
+        new SceneryObjectsEditor(_scenery, _reader, _reader).Show(this);
+    }
+
     private void mnuMaterialEditor_Click(object sender, EventArgs e)
     {
         if (_scenery.ActiveObjectModel == null)
@@ -231,6 +237,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuConvertWizard = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuBuildingCreator = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuSceneryObjectsEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuMaterialEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAttachedObjectEditor = new System.Windows.Forms.ToolStripMenuItem();
@@ -289,6 +296,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuTools.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mnuConvertWizard,
             this.mnuBuildingCreator,
+            this.mnuSceneryObjectsEditor,
             this.mnuMaterialEditor,
             this.mnuAnimationEditor,
             this.mnuAttachedObjectEditor});
@@ -306,6 +314,12 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuBuildingCreator.Name = "mnuBuildingCreator";
         this.mnuBuildingCreator.Text = "&Building Creator Wizard...";
         this.mnuBuildingCreator.Click += new System.EventHandler(this.mnuBuildingCreator_Click);
+        // 
+        // mnuSceneryObjectsEditor
+        // 
+        this.mnuSceneryObjectsEditor.Name = "mnuSceneryObjectsEditor";
+        this.mnuSceneryObjectsEditor.Text = "&Scenery Objects Editor...";
+        this.mnuSceneryObjectsEditor.Click += new System.EventHandler(this.mnuSceneryObjectsEditor_Click);
         // 
         // mnuMaterialEditor
         // 
