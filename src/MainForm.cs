@@ -19,11 +19,11 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     IReceiveEventLogMessages, ITransmitObjectChanged, ITransmitSceneryChanged, ITransmitLoadPreviewState
 {
     private readonly AllObjectReader _reader = new AllObjectReader();
-    private readonly RendererState _rendererState = new RendererState();
     private readonly TextureCache _textureCache = new TextureCache();
     private readonly AllTextureWriter _textureWriter = new AllTextureWriter();
     private readonly AllObjectWriter _objectWriter = new AllObjectWriter();
     private readonly AllSceneryWriter _sceneryWriter;
+    private readonly RendererState _rendererState = new RendererState();
     private Scenery _scenery = new Scenery();
 
     private MenuStrip menuStrip1;
@@ -34,11 +34,11 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private ToolStripMenuItem mnuExit;
     private ToolStripMenuItem mnuTools;
     private ToolStripMenuItem mnuConvertWizard;
+    private ToolStripMenuItem mnuGroundPolyWizard;
+    private ToolStripMenuItem mnuBuildingCreator;
     private ToolStripMenuItem mnuSceneryObjectsEditor;
     private ToolStripMenuItem mnuMaterialEditor;
     private ToolStripMenuItem mnuAnimationEditor;
-    private ToolStripMenuItem mnuGroundPolyWizard;
-    private ToolStripMenuItem mnuBuildingCreator;
     private ToolStripMenuItem mnuAttachedObjectEditor;
     private ListBox lstEventLog;
 
@@ -139,6 +139,11 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         OnImportObject(filename);
     }
 
+    private void mnuBuildingCreator_Click(object sender, EventArgs e)
+    {
+        new BuildingCreatorWizard().Show(this);
+    }
+
     private void mnuFile_DropDownOpening(object sender, EventArgs e)
     {
         mnuExport.Enabled = _scenery.ActiveObjectModel != null;
@@ -163,11 +168,6 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     {
         using (var form = new SettingsForm("Options", true, Program.SettingsWrappers()))
             form.ShowDialog(this);
-    }
-
-    private void mnuBuildingCreator_Click(object sender, EventArgs e)
-    {
-        new BuildingCreatorWizard().Show(this);
     }
 
     private void mnuConvertWizard_Click(object sender, EventArgs e)
@@ -246,11 +246,11 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuTools = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuConvertWizard = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuGroundPolyWizard = new System.Windows.Forms.ToolStripMenuItem();
+        this.mnuBuildingCreator = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuSceneryObjectsEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuMaterialEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAnimationEditor = new System.Windows.Forms.ToolStripMenuItem();
-        this.mnuGroundPolyWizard = new System.Windows.Forms.ToolStripMenuItem();
-        this.mnuBuildingCreator = new System.Windows.Forms.ToolStripMenuItem();
         this.mnuAttachedObjectEditor = new System.Windows.Forms.ToolStripMenuItem();
         this.lstEventLog = new System.Windows.Forms.ListBox();
         this.menuStrip1.SuspendLayout();
@@ -321,6 +321,18 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuConvertWizard.Text = "&Convert Wizard...";
         this.mnuConvertWizard.Click += new System.EventHandler(this.mnuConvertWizard_Click);
         // 
+        // mnuGroundPolyWizard
+        // 
+        this.mnuGroundPolyWizard.Name = "mnuGroundPolyWizard";
+        this.mnuGroundPolyWizard.Text = "&Ground Polygon Wizard...";
+        this.mnuGroundPolyWizard.Click += new System.EventHandler(this.mnuGroundPolyWizard_Click);
+        // 
+        // mnuBuildingCreator
+        // 
+        this.mnuBuildingCreator.Name = "mnuBuildingCreator";
+        this.mnuBuildingCreator.Text = "&Building Creator Wizard...";
+        this.mnuBuildingCreator.Click += new System.EventHandler(this.mnuBuildingCreator_Click);
+        // 
         // mnuSceneryObjectsEditor
         // 
         this.mnuSceneryObjectsEditor.Name = "mnuSceneryObjectsEditor";
@@ -338,18 +350,6 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         this.mnuAnimationEditor.Name = "mnuAnimationEditor";
         this.mnuAnimationEditor.Text = "&Animation Editor...";
         this.mnuAnimationEditor.Click += new System.EventHandler(this.mnuAnimationEditor_Click);
-        // 
-        // mnuGroundPolyWizard
-        // 
-        this.mnuGroundPolyWizard.Name = "mnuGroundPolyWizard";
-        this.mnuGroundPolyWizard.Text = "&Ground Polygon Wizard...";
-        this.mnuGroundPolyWizard.Click += new System.EventHandler(this.mnuGroundPolyWizard_Click);
-        // 
-        // mnuBuildingCreator
-        // 
-        this.mnuBuildingCreator.Name = "mnuBuildingCreator";
-        this.mnuBuildingCreator.Text = "&Building Creator Wizard...";
-        this.mnuBuildingCreator.Click += new System.EventHandler(this.mnuBuildingCreator_Click);
         // 
         // mnuAttachedObjectEditor
         // 
