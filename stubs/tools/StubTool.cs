@@ -4,7 +4,9 @@
 // holding what it was given.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 internal static class StubTool
 {
@@ -23,8 +25,23 @@ internal static class StubTool
                 // XtoMDL [/XANIM] <model.x>: turns the DirectX model into <model>.mdl.
                 return Compile(args, args.Length - 1, ".mdl");
             case "bglcomp":
-                // BglComp <placement.xml>: compiles the placement XML into <placement>.bgl.
-                return Compile(args, args.Length - 1, ".bgl");
+                // BglComp <placement.xml>: compiles the placement XML into <placement>.bgl, followed by the models
+                // its ModelData elements name (sourceFile, relative to the XML's folder).
+                if (Compile(args, args.Length - 1, ".bgl") != 0)
+                    return 1;
+                var xml = Path.GetFullPath(args[args.Length - 1]);
+                var models = Regex.Matches(File.ReadAllText(xml), "<ModelData[^>]*sourceFile=\"([^\"]*)\"").Cast<Match>()
+                    .Select(m => Path.Combine(Path.GetDirectoryName(xml), m.Groups[1].Value)).ToList();
+                var missing = models.FirstOrDefault(m => !File.Exists(m));
+                if (missing != null)
+                {
+                    File.Delete(Path.ChangeExtension(xml, ".bgl"));
+                    Console.Error.WriteLine("Cannot find model " + missing);
+                    return 1;
+                }
+                foreach (var model in models)
+                    File.AppendAllText(Path.ChangeExtension(xml, ".bgl"), File.ReadAllText(model));
+                return 0;
             default:
                 Console.Error.WriteLine("Unknown tool " + name);
                 return 1;

@@ -112,11 +112,17 @@ AnimationSet Spin {
         var model = Read(WriteTemp(Sample));
         ((ModelPart)model.NodeList[4]).LOD = 50;
         model.NodeList[1].Transformation.SetRotation(0, 0, 0.6, 0.8);
+        var red = model.MaterialList[0];
+        (red.ZBias, red.VisibilityRange, red.EmissiveTexture, red.NoShadow, red.MaterialType) = (4.5, 3000, "red_LM.bmp", true, MaterialType.GeoDecal);
+        model.SeasonSettings.SetSeason(Season.HardWinter, true, 350, 40);
 
         var back = WriteAndRead(model);
 
         Assert.Equal(Describe(model), Describe(back));
         Assert.Equal(50, ((ModelPart)back.NodeList[4]).LOD);
+        Assert.Empty(red.DetailedCompare(back.MaterialList[0]));
+        Assert.Equal("red_LM.bmp", back.MaterialList[0].EmissiveTexture);
+        Assert.Equal((true, 350, 40), (back.SeasonSettings.IsActive(Season.HardWinter), back.SeasonSettings.StartDay(Season.HardWinter), back.SeasonSettings.EndDay(Season.HardWinter)));
         Assert.Null(new AllObjectReader().ReadObject(WriteTemp("not a model")));
     }
 

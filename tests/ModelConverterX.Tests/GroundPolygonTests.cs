@@ -203,4 +203,28 @@ public class GroundPolygonTests : IDisposable
             "TEXTURE WINTER, 335, 59, \"asphalt_wi.bmp\"", "TEXTURE HARDWINTER, 350, 40, \"asphalt_hw.bmp\"", "VERTEX -30, -30, -0.3, -0.3" }, lines.Skip(asphalt + 1).Take(6));
         Assert.Equal("GROUND_POLYGON_OBJECT 52.5, 4.75, 3, 90, 1, 1, GP_field", lines.Last());
     }
+
+    [Fact]
+    public void WizardConvertsForP3Dv4IntoABglHoldingTheLayersSeasonsAndPosition()
+    {
+        var model = Field();
+        var wizard = Wizard(model);
+        Get<DataGridView>(wizard, "layerGridView")[1, 1].Value = -8m;
+        model.SeasonSettings.SetSeason(Season.HardWinter, true, 350, 40);
+        Get<LocationControl>(wizard, "locationControl1").SetLocation(52.5, 4.75, 90, 12);
+        Get<RadioButton>(wizard, "optP3Dv4").Checked = true;
+        var file = Path.Combine(_folder, "p3d.bgl");
+        Get<TextBox>(wizard, "txtOutput").Text = file;
+
+        wizard.cmdConvert_Click(null, EventArgs.Empty);
+
+        var bgl = File.ReadAllText(file);
+        Assert.Contains("Prepar3D v4 BGL", bgl);
+        Assert.Contains("<SceneryObject lat=\"52.50", bgl);
+        Assert.Contains("alt=\"12\" altitudeIsAgl=\"TRUE\" pitch=\"0\" bank=\"0\" heading=\"90\"", bgl);
+        Assert.Contains("\"ZBias=-8\"", bgl);
+        Assert.Contains("SeasonSettings { 1;60;151;1;152;243;1;244;334;1;335;59;1;350;40; }", bgl);
+        EventDistributor.Instance.UnRegisterComponent(wizard);
+        wizard.Dispose();
+    }
 }

@@ -38,10 +38,7 @@ public class AttachedObject : SceneGraphNodeContent
         var values = new List<string> { GetType().Name };
         foreach (var p in GetType().GetProperties().Where(p => p.DeclaringType != typeof(AttachedObject) && p.CanWrite
             && typeof(AttachedObject).IsAssignableFrom(p.DeclaringType)))
-        {
-            var descriptor = TypeDescriptor.GetProperties(this)[p.Name];
-            values.Add(p.Name + "=" + descriptor.Converter.ConvertToInvariantString(descriptor.GetValue(this)));
-        }
+            values.Add(p.Name + "=" + PropertyValues.Get(this, p.Name));
         return values;
     }
 
@@ -56,12 +53,7 @@ public class AttachedObject : SceneGraphNodeContent
             nameof(AttachedPlatform) => new AttachedPlatform(true),
             _ => new AttachedObject(),
         };
-        var properties = TypeDescriptor.GetProperties(ao);
-        foreach (var value in values.Skip(1).Where(v => v.Contains('=')))
-        {
-            var p = properties.Find(value.Substring(0, value.IndexOf('=')), false);
-            p?.SetValue(ao, p.Converter.ConvertFromInvariantString(value.Substring(value.IndexOf('=') + 1)));
-        }
+        PropertyValues.Set(ao, values.Skip(1));
         return ao;
     }
 }

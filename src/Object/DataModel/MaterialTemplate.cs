@@ -61,9 +61,6 @@ public class MaterialTemplate
         var properties = TypeDescriptor.GetProperties(material);
         foreach (var value in Values)
         {
-            var property = properties[value.Key];
-            if (property == null || property.IsReadOnly)
-                continue;
             var text = value.Value;
             foreach (PropertyDescriptor other in properties)
             {
@@ -73,7 +70,7 @@ public class MaterialTemplate
                     text = text.Replace("{" + other.Name + ".NoExtension}", System.IO.Path.ChangeExtension(otherText, null))
                         .Replace("{" + other.Name + ".Extension}", System.IO.Path.GetExtension(otherText));
             }
-            property.SetValue(material, property.Converter.ConvertFromInvariantString(text));
+            PropertyValues.Set(material, value.Key, text);
         }
     }
 

@@ -14,7 +14,8 @@ namespace EvviRex.Object.Reader;
 /// <summary>
 /// Reads DirectX .x text files. Each Frame becomes a node, each Mesh one part per material it uses,
 /// each Animation block an animation of the frame it names, called after its AnimationSet. Content
-/// below a frame named LOD_n gets LOD n; a frame holding an AttachedObject is that attach point.
+/// below a frame named LOD_n gets LOD n; a frame holding an AttachedObject is that attach point. A
+/// Material's MaterialProperties and a SeasonSettings object set the other material properties and the seasons.
 /// The file is Y-up and left-handed, the model Z-up.
 /// </summary>
 public class AllObjectReader : IAllObjectReader, IReaderWriterInfo
@@ -67,6 +68,9 @@ public class AllObjectReader : IAllObjectReader, IReaderWriterInfo
             foreach (var material in file.Objects("Material"))
                 ReadMaterial(material);
             AddChildren(file, model.RootNode, SceneGraphNodeContent.DefaultLOD);
+            foreach (var seasons in file.Objects("SeasonSettings"))
+                foreach (Season season in Enum.GetValues(typeof(Season)))
+                    model.SeasonSettings.SetSeason(season, seasons.Int() != 0, seasons.Int(), seasons.Int());
             ReadAnimations(file, string.Empty);
         }
 
@@ -83,7 +87,7 @@ public class AllObjectReader : IAllObjectReader, IReaderWriterInfo
                     if (!lodMatch.Success || !transformation.IsIdentity())
                     {
                         var attached = child.Objects("AttachedObject").FirstOrDefault();
-                        target = attached == null ? new SceneGraphNode() : AttachedObject.FromValues(attached.Values.Skip(1).Select(v => v.Trim('"')).ToList());
+                        target = attached == null ? new SceneGraphNode() : AttachedObject.FromValues(attached.Strings());
                         target.Name = child.Name;
                         target.Transformation = transformation;
                         if (target is SceneGraphNodeContent content)
@@ -190,6 +194,8 @@ public class AllObjectReader : IAllObjectReader, IReaderWriterInfo
                 EmissiveColor = new MaterialColor(x.Number(), x.Number(), x.Number(), 1),
                 DiffuseTexture = x.Objects("TextureFilename").Select(t => t.Values.FirstOrDefault()?.Trim('"')).FirstOrDefault() ?? string.Empty,
             };
+            foreach (var properties in x.Objects("MaterialProperties"))
+                PropertyValues.Set(material, properties.Strings());
             if (x.Name.Length > 0 && !_materials.ContainsKey(x.Name))
                 _materials[x.Name] = material;
             return material;
@@ -256,6 +262,9 @@ internal class XData
     public double Number() => double.Parse(Values[_next++], NumberStyles.Float, CultureInfo.InvariantCulture);
 
     public int Int() => (int)Number();
+
+    /// <summary>The strings after the count, unquoted.</summary>
+    public List<string> Strings() => Values.Skip(1).Select(v => v.Trim('"')).ToList();
 
     public double[] Numbers(int count) => Enumerable.Range(0, count).Select(_ => Number()).ToArray();
 

@@ -2,6 +2,7 @@ using EvviRex.Geometry;
 using EvviRex.Interfaces.Interfaces;
 using EvviRex.Object.DataModel;
 using EvviRex.Object.Reader;
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -16,7 +17,9 @@ namespace EvviRex.Object.Writer;
 /// frames, each part as a mesh (a part with a transformation, animations or children in a frame of
 /// its own), parts of another LOD than the default in a frame named LOD_n, and the animations as
 /// animation sets named after them; an attach point as a frame holding an AttachedObject of its kind
-/// and property values. With DrawcallBatching, the parts that share a material, LOD and place are
+/// and property values. A material's properties that the Material template lacks follow in a
+/// MaterialProperties object inside it, the model's seasons (unless the defaults) in a SeasonSettings
+/// object. With DrawcallBatching, the parts that share a material, LOD and place are
 /// written as one mesh.
 /// </summary>
 public class AllObjectWriter : IAllObjectWriter, IReaderWriterInfo
@@ -47,16 +50,28 @@ public class AllObjectWriter : IAllObjectWriter, IReaderWriterInfo
         private readonly Dictionary<ModelPart, List<ModelPart>> _batches = new Dictionary<ModelPart, List<ModelPart>>();
         private readonly Material _default = new Material { Name = "Default" };
 
+        /// <summary>The material properties that the .x Material template holds.</summary>
+        private static readonly string[] XMaterial = { nameof(Material.Name), nameof(Material.DiffuseColor), nameof(Material.SpecularPower),
+            nameof(Material.SpecularColor), nameof(Material.EmissiveColor), nameof(Material.DiffuseTexture) };
+
         public XWriter(ObjectModel model, bool batching)
         {
             var parts = model.PartList;
+            var materials = parts.Select(p => p.Material ?? _default).Distinct().ToDictionary(m => m,
+                m => m.DetailedCompare(new Material()).Select(v => v.Prop).Except(XMaterial).Select(n => n + "=" + PropertyValues.Get(m, n)).ToList());
+            var seasons = Days(model.SeasonSettings);
+            const string strings = "DWORD nValues; array STRING values[nValues]; }";
             if (model.AttachedObjectList.Count > 0)
-                Line("template AttachedObject { <6E1F2A43-9C5B-4D7E-8A0F-B3C4D5E6F708> DWORD nValues; array STRING values[nValues]; }");
+                Line("template AttachedObject { <6E1F2A43-9C5B-4D7E-8A0F-B3C4D5E6F708> " + strings);
+            if (materials.Values.Any(v => v.Count > 0))
+                Line("template MaterialProperties { <2B7C41D9-5E8A-4F36-9D1B-C7A0E4F5B613> " + strings);
+            if (!seasons.SequenceEqual(Days(new SeasonSettings())))
+                Line("template SeasonSettings { <8D3E5F71-0A2B-4C6D-9E8F-1A2B3C4D5E6F> array DWORD days[15]; }", $"SeasonSettings {{ {string.Join(";", seasons)}; }}");
             if (batching)
                 foreach (var batch in parts.Where(IsPlain).GroupBy(p => (p.Material, p.LOD, string.Join(" ", p.Parent.GetWorldTransformation().Matrix), AnimatedNode(p.Parent))))
                     foreach (var part in batch)
                         _batches[part] = part == batch.First() ? batch.ToList() : null;
-            foreach (var material in parts.Select(p => p.Material ?? _default).Distinct())
+            foreach (var (material, properties) in materials.Select(x => (x.Key, x.Value)))
             {
                 var c = material.DiffuseColor;
                 Line($"Material {_materials[material] = UniqueName(material.Name, "Material")} {{", $"{F(c.R)};{F(c.G)};{F(c.B)};{F(c.A)};;", $"{F(material.SpecularPower)};");
@@ -64,6 +79,8 @@ public class AllObjectWriter : IAllObjectWriter, IReaderWriterInfo
                     Line($"{F(color.R)};{F(color.G)};{F(color.B)};;");
                 if (!string.IsNullOrEmpty(material.DiffuseTexture))
                     Line($"TextureFilename {{ \"{material.DiffuseTexture}\"; }}");
+                if (properties.Count > 0)
+                    Strings("MaterialProperties", properties);
                 Line("}");
             }
             var root = model.RootNode;
@@ -88,6 +105,10 @@ public class AllObjectWriter : IAllObjectWriter, IReaderWriterInfo
 
         public override string ToString() => _text.ToString();
 
+        /// <summary>Per season whether it is active (0 or 1), its start and its end day.</summary>
+        private static int[] Days(SeasonSettings s) => Enum.GetValues(typeof(Season)).Cast<Season>()
+            .SelectMany(x => new[] { s.IsActive(x) ? 1 : 0, s.StartDay(x), s.EndDay(x) }).ToArray();
+
         private static bool IsPlain(SceneGraphNode node) => node.Transformation.IsIdentity() && node.Animations.Count == 0 && node.Children.Count == 0;
 
         private static SceneGraphNode AnimatedNode(SceneGraphNode node) => node == null || node.Animations.Count > 0 ? node : AnimatedNode(node.Parent);
@@ -104,6 +125,10 @@ public class AllObjectWriter : IAllObjectWriter, IReaderWriterInfo
                 unique = id + "_" + i;
             return unique;
         }
+
+        /// <summary>A data object of a count and that many strings.</summary>
+        private void Strings(string type, List<string> values) =>
+            Line(type + " {", $"{values.Count};", string.Join(";\n", values.Select(v => $"\"{v.Replace('"', '\'')}\"")) + ";", "}");
 
         private void Line(params string[] lines)
         {
@@ -148,10 +173,7 @@ public class AllObjectWriter : IAllObjectWriter, IReaderWriterInfo
             var m = XConvert.Matrix(node.Transformation.Matrix);
             Line($"Frame {name} {{", $"FrameTransformMatrix {{ {string.Join(",", m.Select(F))};; }}");
             if (node is AttachedObject attached)
-            {
-                var values = attached.GetValues();
-                Line("AttachedObject {", $"{values.Count};", string.Join(";\n", values.Select(v => $"\"{v.Replace('"', '\'')}\"")) + ";", "}");
-            }
+                Strings("AttachedObject", attached.GetValues());
             if (part != null)
                 WriteMesh(new List<ModelPart> { part });
             WriteChildren(node);
