@@ -131,6 +131,22 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
         Text = active == null ? "ModelConverterX" : $"{active.Name} - ModelConverterX";
     }
 
+    /// <summary>Tells the user, in the log, when there is no object for the tool to work on.</summary>
+    private bool HasActiveObject(string tool)
+    {
+        if (_scenery.ActiveObjectModel == null)
+            EventDistributor.Instance.LogMessage(tool, "Open an object first");
+        return _scenery.ActiveObjectModel != null;
+    }
+
+    /// <summary>A new window (and its location control) learns the current scenery and active object.</summary>
+    private void ShareScenery(string changeDescription)
+    {
+        if (_scenery.ActiveObjectModel == null) return;
+        SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
+        ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, changeDescription);
+    }
+
     private void mnuOpen_Click(object sender, EventArgs e)
     {
         string filename = CommonDialogs.SelectFileToImport(_reader.GetFilterString());
@@ -173,10 +189,7 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
     private void mnuConvertWizard_Click(object sender, EventArgs e)
     {
         new ConvertWizardForm(_textureCache, _textureWriter, _reader, _sceneryWriter).Show(this);
-        // The new window (and its location control) learns the current scenery and active object.
-        if (_scenery.ActiveObjectModel == null) return;
-        SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
-        ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Open Convert Wizard");
+        ShareScenery("Open Convert Wizard");
     }
 
     private void mnuSceneryObjectsEditor_Click(object sender, EventArgs e)
@@ -186,11 +199,8 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
 
     private void mnuMaterialEditor_Click(object sender, EventArgs e)
     {
-        if (_scenery.ActiveObjectModel == null)
-        {
-            EventDistributor.Instance.LogMessage("Material Editor", "Open an object first");
+        if (!HasActiveObject("Material Editor"))
             return;
-        }
         new MaterialEditorForm(_scenery.ActiveObjectModel, _textureCache, _textureWriter).Show(this);
     }
 
@@ -201,30 +211,21 @@ public class MainForm : Form, IReceiveImportObject, IReceiveExportScenery, IRece
 
     private void mnuAnimationEditor_Click(object sender, EventArgs e)
     {
-        if (_scenery.ActiveObjectModel == null)
-        {
-            EventDistributor.Instance.LogMessage("Animation Editor", "Open an object first");
+        if (!HasActiveObject("Animation Editor"))
             return;
-        }
         new AnimationEditorForm(_scenery.ActiveObjectModel, _rendererState.AnimationTime, _rendererState).Show(this);
     }
 
     private void mnuGroundPolyWizard_Click(object sender, EventArgs e)
     {
         new GroundPolyWizard(_textureCache, _textureWriter, _reader).Show(this);
-        // The new window (and its location control) learns the current scenery and active object.
-        if (_scenery.ActiveObjectModel == null) return;
-        SceneryChanged?.Invoke(SceneryChangeLevel.Undefined, _scenery);
-        ObjectChanged?.Invoke(ObjectChangeLevel.ObjectSelection, _scenery.ActiveObjectModel, this, "Open Ground Polygon Wizard");
+        ShareScenery("Open Ground Polygon Wizard");
     }
 
     private void mnuAttachedObjectEditor_Click(object sender, EventArgs e)
     {
-        if (_scenery.ActiveObjectModel == null)
-        {
-            EventDistributor.Instance.LogMessage("Attached Object Editor", "Open an object first");
+        if (!HasActiveObject("Attached Object Editor"))
             return;
-        }
         new AttachedObjectEditor(_scenery.ActiveObjectModel).Show(this);
     }
 

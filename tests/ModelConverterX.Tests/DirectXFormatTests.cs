@@ -11,7 +11,6 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-[Collection("Settings")]
 public class DirectXFormatTests : IDisposable
 {
     private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;

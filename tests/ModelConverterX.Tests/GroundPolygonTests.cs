@@ -15,7 +15,6 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-[Collection("Settings")]
 public class GroundPolygonTests : IDisposable
 {
     private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;

@@ -16,7 +16,6 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-[Collection("Settings")]
 public class MaterialEditorTests : IDisposable
 {
     private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;

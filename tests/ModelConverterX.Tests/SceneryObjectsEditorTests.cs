@@ -10,15 +10,6 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-/// <summary>
-/// Tests that show windows run alone: Application.OpenForms is shared, and other tests close the forms they find.
-/// </summary>
-[CollectionDefinition("Windows", DisableParallelization = true)]
-public class WindowsCollection
-{
-}
-
-[Collection("Windows")]
 public class SceneryObjectsEditorTests : IDisposable
 {
     private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
