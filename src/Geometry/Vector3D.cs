@@ -79,8 +79,6 @@ public class BoundingBox
     public Vector3D Min { get; } = new Vector3D(double.MaxValue, double.MaxValue, double.MaxValue);
     public Vector3D Max { get; } = new Vector3D(double.MinValue, double.MinValue, double.MinValue);
 
-    public bool IsEmpty => Min.X > Max.X;
-
     public void Add(Vector3D p)
     {
         Min.X = Math.Min(Min.X, p.X);

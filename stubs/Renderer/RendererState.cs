@@ -15,8 +15,6 @@ public class RendererState : IRendererState, IReceiveAnimationState
 
     public double AnimationTime { get; private set; }
 
-    public bool AnimationRunning { get; private set; }
-
     public bool GetAnimationState(Animation animation) => !_disabled.Contains(animation.Guid);
 
     public void SetAnimationState(Animation animation, bool state)
@@ -29,7 +27,6 @@ public class RendererState : IRendererState, IReceiveAnimationState
 
     public void OnAnimationStateChanged(bool running, double time)
     {
-        AnimationRunning = running;
         AnimationTime = time;
     }
 }
