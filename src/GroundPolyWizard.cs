@@ -688,7 +688,7 @@ namespace EvviRex.ModelConverterX
                 optFS2004.Checked = Convert.ToBoolean(reader.ReadLine());
 
                 // The first material block has one "name;layer;visibility" line per grid row.
-                // Names are lower-cased before they are compared with DisplayName. Names with no
+                // Names and DisplayName are compared lower-cased. Names with no
                 // matching material are skipped, and every material sharing a name gets the
                 // values.
                 int count = Convert.ToInt32(reader.ReadLine());
