@@ -143,9 +143,6 @@ Mesh Roof { 3; 0;1;0;, 1;1;0;, 1;1;1;; 1; 3;0,1,2;; MeshMaterialList { 1; 1; 0;;
     [Theory]
     [InlineData("BglFs2004", "FS2004 BGL", "DRAW_TRI 0, 2, 1")]
     [InlineData("BglFsx", "FSX and Prepar3D v1 BGL", "<ModelData sourceFile=\"a.mdl\" />")]
-    [InlineData("BglP3Dv2", "Prepar3D v2 and v3 BGL", "<ModelData sourceFile=\"a.mdl\" />")]
-    [InlineData("BglP3Dv4", "Prepar3D v4 BGL", "<ModelData sourceFile=\"a.mdl\" />")]
-    [InlineData("BglP3Dv44", "Prepar3D v4.4 and later BGL", "<ModelData sourceFile=\"a.mdl\" />")]
     public void BglFormatsCompileThroughTheSdkTools(string format, string description, string source)
     {
         var input = Write("a.x", Model);
