@@ -13,12 +13,8 @@ using Xunit;
 namespace EvviRex.ModelConverterX.Tests;
 
 /// <summary>The command line as Program runs it, the BGL writing through the compiler stand-ins, File > Export and Options.</summary>
-public class CommandLineTests : IDisposable
+public class CommandLineTests : TempFolder
 {
-    private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-
-    public void Dispose() => Directory.Delete(_folder, true);
-
     private const string Model = @"xof 0303txt 0032
 Material Red { 1;0;0;1;; 10; 0;0;0;; 0;0;0;; TextureFilename { ""red_wall.bmp""; } }
 Material Blue { 0;0;1;1;; 5; 0;0;0;; 0;0;0;; TextureFilename { ""blue.dds""; } }

@@ -14,9 +14,8 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-public class ConvertWizardTests : IDisposable
+public class ConvertWizardTests : TempFolder
 {
-    private readonly string _folder = Path.Combine(Path.GetTempPath(), "mcx-wizard-" + Guid.NewGuid().ToString("N"));
     private readonly Dictionary<string, Func<double, double, Color>> _pixels = new Dictionary<string, Func<double, double, Color>>();
     private readonly ObjectModel _model;
 
@@ -25,8 +24,6 @@ public class ConvertWizardTests : IDisposable
         Directory.CreateDirectory(Path.Combine(_folder, "out"));
         _model = new ObjectModel { Name = "obj", FilePath = Path.Combine(_folder, "obj.x") };
     }
-
-    public void Dispose() => Directory.Delete(_folder, true);
 
     private void Texture(string name, int width, int height, Func<int, int, Color> pixel)
     {

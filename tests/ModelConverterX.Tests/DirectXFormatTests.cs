@@ -11,12 +11,8 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-public class DirectXFormatTests : IDisposable
+public class DirectXFormatTests : TempFolder
 {
-    private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-
-    public void Dispose() => Directory.Delete(_folder, true);
-
     // Y-up and left-handed: the floor quad faces +Y, the frame Body is moved by (1, 2, 3).
     private const string Sample = @"xof 0303txt 0032
 template Vector { <3D82AB5E-62DA-11cf-AB39-0020AF71E433> FLOAT x; FLOAT y; FLOAT z; }

@@ -15,12 +15,8 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-public class GroundPolygonTests : IDisposable
+public class GroundPolygonTests : TempFolder
 {
-    private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-
-    public void Dispose() => Directory.Delete(_folder, true);
-
     private static T Get<T>(object form, string name) =>
         (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 

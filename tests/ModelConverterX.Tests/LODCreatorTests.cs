@@ -15,12 +15,8 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-public class LODCreatorTests : IDisposable
+public class LODCreatorTests : TempFolder
 {
-    private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-
-    public void Dispose() => Directory.Delete(_folder, true);
-
     /// <summary>A closed unit sphere of 1000 triangles; the texture seam and the poles repeat positions with other coordinates.</summary>
     private static ModelPart Sphere(int slices = 25, int stacks = 21)
     {

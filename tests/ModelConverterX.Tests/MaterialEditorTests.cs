@@ -16,9 +16,8 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-public class MaterialEditorTests : IDisposable
+public class MaterialEditorTests : TempFolder
 {
-    private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
     private readonly ObjectModel _model;
     private readonly TextureCache _cache = new TextureCache();
     private MaterialEditorForm _form;
@@ -48,14 +47,14 @@ public class MaterialEditorTests : IDisposable
         }
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
         if (_form != null)
         {
             EventDistributor.Instance.UnRegisterComponent(_form);
             _form.Dispose();
         }
-        Directory.Delete(_folder, true);
+        base.Dispose();
     }
 
     private void Image(string name, int width, int height, Color color)

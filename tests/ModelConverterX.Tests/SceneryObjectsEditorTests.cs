@@ -10,12 +10,8 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-public class SceneryObjectsEditorTests : IDisposable
+public class SceneryObjectsEditorTests : TempFolder
 {
-    private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-
-    public void Dispose() => Directory.Delete(_folder, true);
-
     /// <summary>A .x file named name holding one triangle per mesh.</summary>
     private string Model(string name, int meshes = 1)
     {

@@ -8,14 +8,8 @@ using Xunit;
 
 namespace EvviRex.ModelConverterX.Tests;
 
-public class TextureTests : IDisposable
+public class TextureTests : TempFolder
 {
-    private readonly string _folder = Path.Combine(Path.GetTempPath(), "mcx-texture-" + Guid.NewGuid().ToString("N"));
-
-    public TextureTests() => Directory.CreateDirectory(this._folder);
-
-    public void Dispose() => Directory.Delete(this._folder, true);
-
     [Theory]
     // width, height, smaller, bigger, nearest power of two, is power of two, nearest multiple of four, is multiple of four
     [InlineData(600, 300, "512x256", "1024x512", "512x256", false, "600x300", true)]
