@@ -79,17 +79,22 @@ public class SceneryObjectsEditorTests : TempFolder
 
             list.Items[2].Selected = true;
             var c = scenery.SortedObjectModelList[2];
+            var b = scenery.SortedObjectModelList[1];
+            scenery.AddItem(new ObjectPlacement(45.5, 7.25, c.Guid));
+            scenery.AddItem(new ObjectPlacement(1, 2, b.Guid));
             ClickAnsweringFileDialog(Field<ToolStripButton>(editor, "cmdReplace"), Model("d", 2));
             var replaced = scenery.ObjectModelList.Single(m => m.Name == "c");
             Assert.NotSame(c, replaced);
             Assert.Equal(c.Guid, replaced.Guid);
             Assert.Equal(2, replaced.PartList.Count);
+            Assert.Equal(45.5, scenery.PlacementList.Single(p => p.Guid == c.Guid).Latitude);
             Assert.Equal("c - ModelConverterX", main.Text);
             Assert.Equal(new[] { "a", "B", "c" }, Names());
 
             list.Items[1].Selected = true;
             Field<ToolStripButton>(editor, "cmdRemove").PerformClick();
             Assert.Equal(new[] { "a", "c" }, Names());
+            Assert.DoesNotContain(scenery.PlacementList, p => p.Guid == b.Guid);
             Assert.Equal("a - ModelConverterX", main.Text);
             Assert.True(list.Items[0].Selected);
 

@@ -10,6 +10,9 @@ public partial class Scenery
 {
     private ObjectModel _activeObjectModel;
 
+    // The placements the last RemoveItem dropped; the next AddItem gives back those of its model's Guid (Replace object).
+    private List<ObjectPlacement> _removedPlacements = new List<ObjectPlacement>();
+
     /// <summary>The file the scenery was read from.</summary>
     public string Path { get; set; } = string.Empty;
 
@@ -36,6 +39,8 @@ public partial class Scenery
     {
         ObjectModelList.Add(objectModel);
         _activeObjectModel = objectModel;
+        PlacementList.AddRange(_removedPlacements.Where(p => p.Guid == objectModel.Guid));
+        _removedPlacements.Clear();
     }
 
     public void AddItem(ObjectPlacement placement)
@@ -47,6 +52,7 @@ public partial class Scenery
     public void RemoveItem(ObjectModel objectModel)
     {
         ObjectModelList.Remove(objectModel);
+        _removedPlacements = PlacementList.FindAll(p => p.Guid == objectModel.Guid);
         PlacementList.RemoveAll(p => p.Guid == objectModel.Guid);
     }
 }
