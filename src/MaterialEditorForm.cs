@@ -981,11 +981,11 @@ namespace EvviRex.ModelConverterX
                 dlgTemplateEditor.ShowDialog();
             }
 
-            // Reassigning the same list would not refresh the combo. Clearing DataSource first
-            // forces it to rebind and show the editor's changes.
+            // Reassigning the same list would not refresh the combo, and under Mono it keeps its old
+            // position, past the end once templates were deleted: a copy of the list is bound.
             this.tlstiTemplates.ComboBox.DataSource = null;
             this.tlstiTemplates.ComboBox.DisplayMember = "Name";
-            this.tlstiTemplates.ComboBox.DataSource = this._templates;
+            this.tlstiTemplates.ComboBox.DataSource = this._templates.ToList();
         }
 
         private void lstTextures_MouseClick(object sender, MouseEventArgs e)

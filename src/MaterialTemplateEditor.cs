@@ -60,9 +60,9 @@ public class MaterialTemplateEditor : Form
 
     private void UpdateTemplates(MaterialTemplate selected)
     {
-        lstTemplates.DataSource = null;
+        // A copy each time: bound again, the same list keeps its old position under Mono, past the end once it shrank.
         lstTemplates.DisplayMember = "Name";
-        lstTemplates.DataSource = _templates;
+        lstTemplates.DataSource = _templates.ToList();
         lstTemplates.SelectedItem = selected;
         lstTemplates_SelectedIndexChanged(null, EventArgs.Empty);
     }

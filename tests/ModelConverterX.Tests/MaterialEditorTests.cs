@@ -125,6 +125,70 @@ public class MaterialEditorTests : TempFolder
     }
 
     [Fact]
+    public void DeletingTheLastTemplatesLeavesTheOthersInBothLists()
+    {
+        string File(string name) => Path.Combine(MaterialTemplate.DefaultFolder, name + ".mcxmat");
+        new MaterialTemplate { Name = "t0" }.Save(File("t0"));
+        Form();
+        var templates = Get<ToolStripComboBox>("tlstiTemplates").ComboBox;
+        templates.SelectedIndex = 1;
+        Exception error = null;
+        // A timer each: Mono's timer does not tick again while its own tick waits for a dialog.
+        void Answer(Action<Form, List<Button>> answer)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                if (dialog == null) return;
+                timer.Dispose();
+                try
+                {
+                    answer(dialog, dialog.Controls.OfType<Button>().ToList());
+                }
+                catch (Exception exception)
+                {
+                    error ??= exception;
+                    dialog.Close();
+                }
+            };
+            timer.Start();
+        }
+        Answer((editor, buttons) =>
+        {
+            var properties = editor.Controls.OfType<CheckedListBox>().Single();
+            properties.SetItemChecked(0, true);
+            editor.Controls.OfType<TextBox>().Single().Text = "t1";
+            buttons.Single(b => b.Text == "Make template").PerformClick();
+            var list = editor.Controls.OfType<ListBox>().First();
+            Assert.Equal(new[] { "Night texture", "t0", "t1" }, list.Items.Cast<MaterialTemplate>().Select(t => t.Name));
+            for (int i = 0; i < 2; i++)
+            {
+                list.SelectedIndex = list.Items.Count - 1;
+                Answer((question, yes) => yes.Single(b => b.Text.Replace("&", "") == "Yes").PerformClick());
+                buttons.Single(b => b.Text == "Delete").PerformClick();
+            }
+            Assert.Equal(new[] { "Night texture" }, list.Items.Cast<MaterialTemplate>().Select(t => t.Name));
+            buttons.Single(b => b.Text == "Close").PerformClick();
+        });
+        try
+        {
+            Call("tlistTemplateEditor_Click");
+        }
+        finally
+        {
+            System.IO.File.Delete(File("t0"));
+            System.IO.File.Delete(File("t1"));
+        }
+        Assert.Null(error);
+        Assert.Equal(new[] { "Night texture" }, templates.Items.Cast<MaterialTemplate>().Select(t => t.Name));
+        templates.SelectedIndex = 0;
+        Get<ListView>("lstMaterials").Items[0].Selected = true;
+        Call("tlstiApplyTemplate_Click");
+        Assert.Equal("a_LM.png", _model.MaterialList[0].EmissiveTexture);
+    }
+
+    [Fact]
     public void TexturesArePrefixedAndSavedInTheChosenFormatAtPowerOfTwoSize()
     {
         Form();
