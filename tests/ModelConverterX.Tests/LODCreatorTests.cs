@@ -185,19 +185,12 @@ public class LODCreatorTests : TempFolder
 
             // A timer types the file name into the open dialog and presses Open.
             Get<NumericUpDown>(form, "txtImportLOD").Value = 20;
-            var timer = new System.Windows.Forms.Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
+            using (Dialogs.OnDialog(dialog =>
             {
-                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form);
-                if (dialog == null)
-                    return;
-                timer.Stop();
                 dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
                 dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
-            };
-            timer.Start();
-            Get<Button>(form, "cmdImportLOD").PerformClick();
-            timer.Dispose();
+            }))
+                Get<Button>(form, "cmdImportLOD").PerformClick();
             Assert.Equal(new[] { 20, 50 }, model.GetLODs(false));
             Assert.Equal(new[] { 50, 20 }, model.GetStatistics().LOD.Select(s => s.Value));
             Assert.Equal(new[] { 1000, 1000 }, model.GetStatistics().LOD.Select(s => s.Triangles));

@@ -133,27 +133,18 @@ public class MaterialEditorTests : TempFolder
         var templates = Get<ToolStripComboBox>("tlstiTemplates").ComboBox;
         templates.SelectedIndex = 1;
         Exception error = null;
-        // A timer each: Mono's timer does not tick again while its own tick waits for a dialog.
-        void Answer(Action<Form, List<Button>> answer)
+        void Answer(Action<Form, List<Button>> answer) => Dialogs.OnDialog(dialog =>
         {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            try
             {
-                var dialog = Application.OpenForms.OfType<Form>().LastOrDefault(f => f.Modal && f.Visible);
-                if (dialog == null) return;
-                timer.Dispose();
-                try
-                {
-                    answer(dialog, dialog.Controls.OfType<Button>().ToList());
-                }
-                catch (Exception exception)
-                {
-                    error ??= exception;
-                    dialog.Close();
-                }
-            };
-            timer.Start();
-        }
+                answer(dialog, dialog.Controls.OfType<Button>().ToList());
+            }
+            catch (Exception exception)
+            {
+                error ??= exception;
+                dialog.Close();
+            }
+        });
         Answer((editor, buttons) =>
         {
             var properties = editor.Controls.OfType<CheckedListBox>().Single();

@@ -36,19 +36,13 @@ public class SceneryObjectsEditorTests : TempFolder
     /// <summary>Clicks the button; the file dialog it opens is answered with the files.</summary>
     private static void ClickAnsweringFileDialog(ToolStripButton button, params string[] files)
     {
-        var timer = new Timer { Interval = 100 };
-        timer.Tick += (s, e) =>
+        using (Dialogs.OnDialog(dialog =>
         {
-            var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
-            var name = dialog == null ? null : All(dialog).OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
-            var open = dialog == null ? null : All(dialog).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Open");
-            if (name == null || open == null) return;
-            timer.Dispose();
-            name.Text = string.Join(" ", files.Select(f => "\"" + f + "\""));
-            open.PerformClick();
-        };
-        timer.Start();
-        button.PerformClick();
+            All(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown)
+                .Text = string.Join(" ", files.Select(f => "\"" + f + "\""));
+            All(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+        }))
+            button.PerformClick();
     }
 
     [Fact]
