@@ -365,7 +365,8 @@ namespace EvviRex.ModelConverterX
                 RaiseAnimationStateChanged(this._animationRunning, time);
             }
             this._animationRunning = running;
-            this.txtAnimFrame.Value = Convert.ToDecimal(time);
+            // The slider's whole-number maximum may lie above a fractional length: the box stops at its end.
+            this.txtAnimFrame.Value = Math.Min(Convert.ToDecimal(time), this.txtAnimFrame.Maximum);
             // If this changes the slider, its ValueChanged calls back into this method with the
             // whole-number value, so the frame box ends up rounded. For example, time 12.4 with
             // the slider at 10 leaves both at 12. If the slider is already 12, the box keeps 12.4.

@@ -380,7 +380,7 @@ namespace EvviRex.ModelConverterX
 
 		/// <summary>
 		/// Divides all four components by the quaternion length, e.g. (0, 0, 0, 2) becomes (0, 0,
-		/// 0, 1).
+		/// 0, 1), and writes them into the key. Four zeros have no length and stay as they are.
 		/// </summary>
 		private void CmdNormalizeClick(object sender, EventArgs e)
 		{
@@ -390,6 +390,8 @@ namespace EvviRex.ModelConverterX
 			quaternion.Data[2] = Convert.ToDouble(txtZ.Value);
 			quaternion.Data[3] = Convert.ToDouble(txtW.Value);
 			double length = quaternion.Length();
+			if (length == 0)
+				return;
 
 			DisableKeyUpdate();
 			txtX.Value = Convert.ToDecimal(quaternion.Data[0] / length);
@@ -398,6 +400,7 @@ namespace EvviRex.ModelConverterX
 			txtW.Value = Convert.ToDecimal(quaternion.Data[3] / length);
 			DecomposeQuaternion();
 			CheckNormalization();
+			UpdateKey();
 			EnableKeyUpdate();
 		}
 

@@ -95,7 +95,7 @@ public class AttachedObjectEditor : FormMemory, IReceiveObjectChanged, ITransmit
             int i = 0;
             foreach (var ind in lstObjects.SelectedIndices)
             {
-                descs[i] = typeDesc.FromComponent(_obj.AttachedObjectList[(int)ind]);
+                descs[i] = typeDesc.FromComponent(lstObjects.Items[(int)ind]);
                 descsObj[i] = descs[i];
                 i++;
             }
@@ -113,7 +113,7 @@ public class AttachedObjectEditor : FormMemory, IReceiveObjectChanged, ITransmit
             int i = 0;
             foreach (var ind in lstObjects.SelectedIndices)
             {
-                selection[i] = _obj.AttachedObjectList[(int)ind];
+                selection[i] = lstObjects.Items[(int)ind];
                 i++;
             }
             grdProperty.SelectedObjects = selection;
@@ -139,10 +139,10 @@ public class AttachedObjectEditor : FormMemory, IReceiveObjectChanged, ITransmit
 
         foreach (int Index in lstObjects.SelectedIndices)
         {
-            // Each removal shortens AttachedObjectList by one, so later selected indices shift
-            // down. SelectedIndices is ascending, so subtracting the count already removed keeps
-            // them aligned: selecting 1 and 3 removes [1], then [3-1]=[2].
-            var node = (SceneGraphNode)_obj.AttachedObjectList[Index - removed];
+            // Each removal shortens the list of shown objects by one, so later selected indices
+            // shift down. SelectedIndices is ascending, so subtracting the count already removed
+            // keeps them aligned: selecting 1 and 3 removes [1], then [3-1]=[2].
+            var node = (SceneGraphNode)ShownObjects()[Index - removed];
             node.Parent.RemoveChild(node);
             removed++;
         }
@@ -169,7 +169,7 @@ public class AttachedObjectEditor : FormMemory, IReceiveObjectChanged, ITransmit
         if (_obj is not null)
         {
             // display all with current representation
-            lstObjects.DataSource = _obj.AttachedObjectList.Where((AttachedObject ao) => ao.Representation == _obj.ActiveRepresentation).ToList();
+            lstObjects.DataSource = ShownObjects();
             lstObjects.DisplayMember = "Name";
         }
         else
@@ -194,6 +194,11 @@ public class AttachedObjectEditor : FormMemory, IReceiveObjectChanged, ITransmit
                 grdProperty.SelectedObject = null;
         }
     }
+
+    /// <summary>
+    /// The attached objects of the active representation, in the order the list shows them.
+    /// </summary>
+    private List<AttachedObject> ShownObjects() => _obj.AttachedObjectList.Where((AttachedObject ao) => ao.Representation == _obj.ActiveRepresentation).ToList();
 
     private void cmdAdd_Click(object sender, EventArgs e)
     {
@@ -231,9 +236,9 @@ public class AttachedObjectEditor : FormMemory, IReceiveObjectChanged, ITransmit
         // by the caller, after the last add.
         if (!multiple)
         {
-            // Looked up after AddChild so the new entry's position can be selected; a -1 here
-            // leads UpdateList to restore the old selection or select the first item.
-            int index = _obj.AttachedObjectList.IndexOf(ao);
+            // Looked up after AddChild so the new entry's position in the list can be selected; a
+            // -1 here leads UpdateList to restore the old selection or select the first item.
+            int index = ShownObjects().IndexOf(ao);
             OptimizeAndRaiseAfterAdd(index);
         }
     }
@@ -336,7 +341,7 @@ public class AttachedObjectEditor : FormMemory, IReceiveObjectChanged, ITransmit
         {
             foreach (var Index in lstObjects.SelectedIndices)
             {
-                var refAO = _obj.AttachedObjectList[(int)Index];
+                var refAO = (AttachedObject)lstObjects.Items[(int)Index];
                 var copy = (AttachedObject)refAO.Clone();
 
                 // strip last two serial numbers

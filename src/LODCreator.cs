@@ -199,10 +199,9 @@ namespace EvviRex.ModelConverterX
 		{
 			pgbLOD.Value = 0;
 			pgbLOD.Visible = true;
-			UpdateButtons();
 
-			// UpdateButtons runs first so every action button is already disabled while a
-			// calculation is pending.
+			// UpdateButtons runs once the worker is busy, so every action button is disabled while
+			// the calculation runs.
 			if (!bwLOD.IsBusy)
 			{
 				LODCreatorArg arg=new LODCreatorArg();
@@ -215,6 +214,7 @@ namespace EvviRex.ModelConverterX
 				arg.creator = cmbCreatorType.SelectedIndex;
 
 				bwLOD.RunWorkerAsync(arg);
+				UpdateButtons();
 			}
 		}
 
@@ -251,7 +251,14 @@ namespace EvviRex.ModelConverterX
 
 		private void bwLOD_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-			if (e.Result != null)
+			// After a worker error, reading Result throws; the error is shown and the form made usable again.
+			if (e.Error != null)
+			{
+				pgbLOD.Visible = false;
+				UpdateButtons();
+				MessageBox.Show(e.Error.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			else if (e.Result != null)
 			{
 				// The result replaces mObj outright; the object other windows hold is swapped only
 				// through the ObjectChanged event raised below.

@@ -67,6 +67,7 @@ namespace EvviRex.ModelConverterX
 
         public void OnRepresentationChanged(int representation)
         {
+            _objRepresentation = this._obj?.GetOnlyActiveRepresentation();
             this.UpdateList();
             this.ResetSkipTextures();
         }
@@ -374,6 +375,7 @@ namespace EvviRex.ModelConverterX
             this.lstMaterials.Columns.Add(mainColumn);
             var il = new ImageList();
             il.ImageSize = new Size(40, 40);
+            this.lstMaterials.SmallImageList?.Dispose();
             this.lstMaterials.SmallImageList = il;
             if (this._obj != null)
             {
@@ -435,6 +437,7 @@ namespace EvviRex.ModelConverterX
                 this.lstTextures.Columns.Add("Format", (int)(this.lstTextures.Width * .1));
                 var il = new ImageList();
                 il.ImageSize = new Size(64, 64);
+                this.lstTextures.SmallImageList?.Dispose();
                 this.lstTextures.SmallImageList = il;
                 int i = 0;
                 foreach (string tex in this._objRepresentation.TextureList)
@@ -1015,7 +1018,7 @@ namespace EvviRex.ModelConverterX
                 // The right-click handler selects the item under the cursor first, so one item is
                 // selected when this menu runs.
                 int selected = this.lstTextures.SelectedIndices[0];
-                string tex = this._obj.TextureList[selected];
+                string tex = this._objRepresentation.TextureList[selected];
                 ITextureImage img = TextureHelper.GetTextureImage(tex, this._obj, this._textureCache);
                 if (img != null)
                 {
@@ -1032,7 +1035,7 @@ namespace EvviRex.ModelConverterX
         {
             this.resizeToolStripMenuItem.DropDownItems.Clear();
             int selected = this.lstTextures.SelectedIndices[0];
-            string tex = this._obj.TextureList[selected];
+            string tex = this._objRepresentation.TextureList[selected];
             ITextureImage img = TextureHelper.GetTextureImage(tex, this._obj, this._textureCache);
             if (img != null)
             {
@@ -1050,7 +1053,7 @@ namespace EvviRex.ModelConverterX
         private void resizeToolStripMenuItem_Click(object sender, EventArgs e)
         {
             int selected = this.lstTextures.SelectedIndices[0];
-            string tex = this._obj.TextureList[selected];
+            string tex = this._objRepresentation.TextureList[selected];
             ITextureImage img = TextureHelper.GetTextureImage(tex, this._obj, this._textureCache);
             if (img != null)
             {
@@ -1079,7 +1082,7 @@ namespace EvviRex.ModelConverterX
 
         private void lstTextures_DoubleClick(object sender, EventArgs e)
         {
-            string path = this._obj.TextureList[this.lstTextures.SelectedIndices[0]];
+            string path = this._objRepresentation.TextureList[this.lstTextures.SelectedIndices[0]];
             ITextureImage img = TextureHelper.GetTextureImage(path, this._obj, this._textureCache);
             if (img != null)
             {
@@ -1090,13 +1093,13 @@ namespace EvviRex.ModelConverterX
 
         private void cmbDCMWidth_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Width and height always move together. Setting the height index fires
+            // Width and height always move together. Setting the height index last fires
             // cmbDCMHeight_SelectedIndexChanged, which saves the height and predicts or clears the
             // result.
-            this.cmbDCMHeight.SelectedIndex = this.cmbDCMWidth.SelectedIndex;
             ModelConverterXSettings.Default.DCMTextureWidth = Convert.ToInt32(this.cmbDCMWidth.Text);
             this.lstResult.Clear();
             this.cmdMinimizeDrawcalls.Enabled = false;
+            this.cmbDCMHeight.SelectedIndex = this.cmbDCMWidth.SelectedIndex;
         }
 
         private void cmbDCMHeight_SelectedIndexChanged(object sender, EventArgs e)
@@ -1176,7 +1179,7 @@ namespace EvviRex.ModelConverterX
             if (e.Label != null)
             {
                 this._unsavedTextureChanges = true;
-                string tex = this._obj.TextureList[e.Item];
+                string tex = this._objRepresentation.TextureList[e.Item];
                 ITextureImage img = TextureHelper.GetTextureImage(tex, this._obj, this._textureCache);
                 TextureHelper.ReplaceTexture(this._obj, tex, e.Label, img, this._textureCache);
                 this.RaiseObjectChanged(ObjectChangeLevel.ChangeMaterials, this._obj, @"Rename texture");
@@ -1260,7 +1263,7 @@ namespace EvviRex.ModelConverterX
         private void FlipVerticalToolStripMenuItemClick(object sender, EventArgs e)
         {
             int selected = this.lstTextures.SelectedIndices[0];
-            string tex = this._obj.TextureList[selected];
+            string tex = this._objRepresentation.TextureList[selected];
             ITextureImage img = TextureHelper.GetTextureImage(tex, this._obj, this._textureCache);
             if (img != null)
             {
@@ -1273,7 +1276,7 @@ namespace EvviRex.ModelConverterX
         private void RemoveAlphaToolStripMenuItemClick(object sender, EventArgs e)
         {
             int selected = this.lstTextures.SelectedIndices[0];
-            string tex = this._obj.TextureList[selected];
+            string tex = this._objRepresentation.TextureList[selected];
             ITextureImage img = TextureHelper.GetTextureImage(tex, this._obj, this._textureCache);
             if (img != null)
             {
@@ -1287,7 +1290,7 @@ namespace EvviRex.ModelConverterX
         private void NormalMapFSNormalMapToolStripMenuItemClick(object sender, EventArgs e)
         {
             int selected = this.lstTextures.SelectedIndices[0];
-            string tex = this._obj.TextureList[selected];
+            string tex = this._objRepresentation.TextureList[selected];
             ITextureImage img = TextureHelper.GetTextureImage(tex, this._obj, this._textureCache);
             if (img != null)
             {
@@ -1300,7 +1303,7 @@ namespace EvviRex.ModelConverterX
         private void FSNormalMapNormalMapToolStripMenuItemClick(object sender, EventArgs e)
         {
             int selected = this.lstTextures.SelectedIndices[0];
-            string tex = this._obj.TextureList[selected];
+            string tex = this._objRepresentation.TextureList[selected];
             ITextureImage img = TextureHelper.GetTextureImage(tex, this._obj, this._textureCache);
             if (img != null)
             {
@@ -1362,7 +1365,7 @@ namespace EvviRex.ModelConverterX
 
         private void cmdSkipTextures_Click(object sender, EventArgs e)
         {
-            var frm = new TextureSelectForm(this._obj, this._dcmSkipTextures, this._textureCache);
+            using var frm = new TextureSelectForm(this._obj, this._dcmSkipTextures, this._textureCache);
             if (frm.ShowDialog() == DialogResult.OK)
             {
                 // The dialog's selection replaces the whole skip list. Cancelling keeps the old
@@ -1375,7 +1378,7 @@ namespace EvviRex.ModelConverterX
         private void resizeMultipleOfFourToolStripMenuItem_Click(object sender, EventArgs e)
         {
             int selected = this.lstTextures.SelectedIndices[0];
-            string tex = this._obj.TextureList[selected];
+            string tex = this._objRepresentation.TextureList[selected];
             ITextureImage img = TextureHelper.GetTextureImage(tex, this._obj, this._textureCache);
             if (img != null)
             {
@@ -1426,7 +1429,7 @@ namespace EvviRex.ModelConverterX
         private void makeBlueChannelWhiteToolStripMenuItem_Click(object sender, EventArgs e)
         {
             int selected = this.lstTextures.SelectedIndices[0];
-            string tex = this._obj.TextureList[selected];
+            string tex = this._objRepresentation.TextureList[selected];
             ITextureImage img = TextureHelper.GetTextureImage(tex, this._obj, this._textureCache);
             if (img != null)
             {

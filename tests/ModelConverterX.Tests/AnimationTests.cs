@@ -108,6 +108,20 @@ public class AnimationTests
     }
 
     [Fact]
+    public void SliderAtTheEndOfAFractionalLengthShowsTheLastFrame()
+    {
+        var model = new ObjectModel();
+        var flap = new ModelPart { Name = "flap" };
+        flap.Animations.Add(Anim("l_wheel", new AnimationKeyTranslation(0, 0, 0, 0), new AnimationKeyTranslation(10.6, 1, 0, 0)));
+        model.RootNode.AddChild(flap);
+        using var form = new AnimationEditorForm(model, 0, new RendererState());
+        var slider = Get<TrackBar>(form, "sldAnimFrame");
+
+        slider.Value = slider.Maximum;
+        Assert.Equal(10.6m, Get<NumericUpDown>(form, "txtAnimFrame").Value);
+    }
+
+    [Fact]
     public void KeyEditorAddsRetimesAndRemovesKeysOnACopy()
     {
         var animation = Anim("l_wheel", new AnimationKeyRotation(0, 0, 0, 0, 1), new AnimationKeyRotation(5, 0, 0, 0, 1));
@@ -128,6 +142,9 @@ public class AnimationTests
         Get<NumericUpDown>(editor, "txtRotZ").Value = 90;
         var key = (AnimationKeyRotation)editor.Animation.Keys[1];
         Assert.Equal(new[] { 0, 0, 0.707107, 0.707107 }, new[] { key.Q0, key.Q1, key.Q2, key.Q3 }.Select(q => Math.Round(q, 6)));
+        Get<NumericUpDown>(editor, "txtW").Value = 0;
+        Call(editor, "CmdNormalizeClick");
+        Assert.Equal(new[] { 0, 0, 1.0, 0 }, new[] { key.Q0, key.Q1, key.Q2, key.Q3 }.Select(q => Math.Round(q, 6)));
 
         keys.SelectedIndex = 0;
         ((ToolStripButton)Get<ToolStrip>(editor, "toolStrip1").Items["cmdRemoveKey"]).PerformClick();

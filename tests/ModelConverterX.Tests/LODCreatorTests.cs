@@ -136,7 +136,9 @@ public class LODCreatorTests : TempFolder
             var loop = new LoopContext();
             SynchronizationContext.SetSynchronizationContext(loop);
             Get<Button>(form, "cmdCalculate").PerformClick();
+            Assert.False(Get<Button>(form, "cmdImportLOD").Enabled);
             loop.RunUntil(() => result != null);
+            Assert.True(Get<Button>(form, "cmdImportLOD").Enabled);
 
             Assert.Equal(40, shown);
             var rows = Get<ListView>(form, "lstStats").Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToList();
@@ -148,6 +150,35 @@ public class LODCreatorTests : TempFolder
             Assert.Same(result.PartList[0].Parent, result.PartList[1].Parent);
             Assert.Same(result.PartList[0].Material, result.PartList[1].Material);
             Assert.Equal(1000, model.GetStatistics().LOD.Single().Triangles);
+            form.Close();
+        }
+    });
+
+    private class FailingCreator : LODCreatorBase
+    {
+        public override string GetName() => "Failing";
+
+        protected override int[] Simplify(List<int[]> triangles, List<Vector3D> positions, int targetTriangles, Action<double> progress) =>
+            throw new InvalidOperationException("no memory");
+    }
+
+    [Fact]
+    public void AWorkerErrorIsShownAndTheFormUsableAgain() => OnUiThread(() =>
+    {
+        using (var form = new LODCreator(ReadSphere()))
+        {
+            form.Show();
+            Get<List<ILODCreator>>(form, "mCreators")[1] = new FailingCreator();
+            var loop = new LoopContext();
+            SynchronizationContext.SetSynchronizationContext(loop);
+            bool shown = false;
+            using (Dialogs.OnDialog(dialog => { shown = true; dialog.Close(); }))
+            {
+                Get<Button>(form, "cmdCalculate").PerformClick();
+                loop.RunUntil(() => shown);
+            }
+            Assert.False(Get<ProgressBar>(form, "pgbLOD").Visible);
+            Assert.True(Get<Button>(form, "cmdCalculate").Enabled);
             form.Close();
         }
     });
@@ -183,7 +214,9 @@ public class LODCreatorTests : TempFolder
             Assert.Equal(new[] { 50 }, model.GetLODs(false));
             Assert.False(model.ContainsEmptyLOD());
 
-            // A timer types the file name into the open dialog and presses Open.
+            // A timer types the file name into the open dialog and presses Open. The dialog opens in the last file's
+            // folder, as after the file was opened (Mono's dialog stops at a missing ~/Desktop otherwise).
+            ModelConverterXSettings.Default.LastFile = file;
             Get<NumericUpDown>(form, "txtImportLOD").Value = 20;
             using (Dialogs.OnDialog(dialog =>
             {

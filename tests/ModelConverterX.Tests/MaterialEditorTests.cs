@@ -208,7 +208,10 @@ public class MaterialEditorTests : TempFolder
     {
         Form();
         Get<CheckBox>("chkColorToVertex").Checked = true;
-        Get<ComboBox>("cmbDCMWidth").SelectedIndex = 4; // 512x512
+        Get<ComboBox>("cmbDCMWidth").SelectedIndex = 3;
+        Get<CheckBox>("chkAutoPredict").Checked = true;
+        Get<ComboBox>("cmbDCMWidth").SelectedIndex = 4; // 512x512, predicted at once
+        Assert.True(Get<Button>("cmdMinimizeDrawcalls").Enabled);
         Call("cmdPredictDrawcalls_Click");
         var rows = Get<ListView>("lstResult").Items.Cast<ListViewItem>()
             .Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToList();
@@ -220,6 +223,21 @@ public class MaterialEditorTests : TempFolder
         Assert.NotSame(_model, _changed);
         Assert.Equal(1, _changed.GetStatistics().GetStatisticsLod(_changed.GetHighestLod()).DrawCalls);
         Assert.Equal(3, _model.MaterialList.Count);
+    }
+
+    [Fact]
+    public void ListsAndTextureEditsFollowTheActiveRepresentation()
+    {
+        _model.PartList[0].Representation = 1;
+        Form();
+        Assert.Equal(new[] { "B.PNG" }, Get<ListView>("lstTextures").Items.Cast<ListViewItem>().Select(i => i.Text));
+        typeof(MaterialEditorForm).GetMethod("lstTextures_AfterLabelEdit", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(_form, new object[] { _form, new LabelEditEventArgs(0, "c.png") });
+        Assert.Equal(new[] { "a.png", "c.png" }, _model.TextureList);
+
+        _model.ActiveRepresentation = 1;
+        _form.OnRepresentationChanged(1);
+        Assert.Equal(new[] { "m1" }, Get<ListView>("lstMaterials").Items.Cast<ListViewItem>().Select(i => i.Text));
     }
 
     [Fact]

@@ -33,9 +33,13 @@ public class SceneryObjectsEditorTests : TempFolder
 
     private static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
 
-    /// <summary>Clicks the button; the file dialog it opens is answered with the files.</summary>
+    /// <summary>
+    /// Clicks the button; the file dialog it opens is answered with the files. The dialog opens in the first file's
+    /// folder, as after a file was opened (Mono's dialog stops at a missing ~/Desktop otherwise).
+    /// </summary>
     private static void ClickAnsweringFileDialog(ToolStripButton button, params string[] files)
     {
+        ModelConverterXSettings.Default.LastFile = files[0];
         using (Dialogs.OnDialog(dialog =>
         {
             All(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown)
