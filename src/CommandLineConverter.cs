@@ -143,6 +143,8 @@ namespace EvviRex.ModelConverterX
         private void ConvertObject(string filename)
         {
             var scenery = _allReader.ReadObject(filename) as Scenery;
+            if (scenery == null)
+                return; // the reader has logged why
             ApplyBatchOperators(scenery);
             MergeObjects(scenery);
 

@@ -89,16 +89,18 @@ Mesh Roof { 3; 0;1;0;, 1;1;0;, 1;1;1;; 1; 3;0,1,2;; MeshMaterialList { 1; 1; 0;;
     }
 
     [Fact]
-    public void WildcardConvertsEachMatchUnderItsOwnName()
+    public void WildcardConvertsEachReadableMatchUnderItsOwnName()
     {
         Write(Path.Combine("in", "first.x"), Model);
         Write(Path.Combine("in", "second model.x"), Model);
         Write(Path.Combine("in", "notes.txt"), "not a model");
+        Write(Path.Combine("in", "broken.x"), "not a model");
         var outFolder = Directory.CreateDirectory(Path.Combine(_folder, "out")).FullName;
 
-        Run(Path.Combine(_folder, "in", "*.x"), "-format", "X", "-out", Path.Combine(outFolder, "ignored.x"));
+        var printed = Run(Path.Combine(_folder, "in", "*.x"), "-format", "X", "-out", Path.Combine(outFolder, "ignored.x"));
 
         Assert.Equal(new[] { "first.x", "second_model.x" }, Directory.GetFiles(outFolder).Select(Path.GetFileName).OrderBy(n => n));
+        Assert.Contains("broken.x is not a DirectX text file", printed);
     }
 
     [Fact]
