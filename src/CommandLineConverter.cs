@@ -284,6 +284,12 @@ namespace EvviRex.ModelConverterX
             {
                 switch (args[i])
                 {
+                    case "-batch" or "-mergeLod" or "-merge" or "-out" or "-format" when i + 1 == args.Length:
+                        {
+                            Console.WriteLine("Argument {0} needs a value", args[i]);
+                            PrintUsage();
+                            return false;
+                        }
                     case "-batch":
                         {
                             if (File.Exists(args[i + 1]))
