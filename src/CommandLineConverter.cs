@@ -330,8 +330,8 @@ namespace EvviRex.ModelConverterX
                     case "-format":
                         {
                             // Enum.TryParse is case-sensitive here, and it also accepts numeric
-                            // strings.
-                            if (Enum.TryParse<ShortFormat>(args[i + 1], out ShortFormat format))
+                            // strings; only a format that a writer supports is taken.
+                            if (Enum.TryParse<ShortFormat>(args[i + 1], out ShortFormat format) && _shortFormats.Contains(format))
                             {
                                 _outputFormat = format;
                                 i++;
