@@ -18,8 +18,7 @@ internal static class CommonDialogs
         LastFile = LastFile.Trim(new char[] { '\0', '\t', '\r', '\n', ' ' });
         if (File.Exists(LastFile))
         {
-            // The untrimmed setting is used here, so a padded value yields a padded directory.
-            dlg.InitialDirectory = Path.GetDirectoryName(ModelConverterXSettings.Default.LastFile);
+            dlg.InitialDirectory = Path.GetDirectoryName(LastFile);
         }
 
         if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
