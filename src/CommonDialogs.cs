@@ -10,7 +10,7 @@ internal static class CommonDialogs
 {
     public static string SelectFileToImport(string filter)
     {
-        OpenFileDialog dlg = new OpenFileDialog();
+        using OpenFileDialog dlg = new OpenFileDialog();
         dlg.Filter = filter;
         dlg.FilterIndex = ModelConverterXSettings.Default.LastReaderIndex;
         string LastFile = ModelConverterXSettings.Default.LastFile;
