@@ -429,50 +429,61 @@ namespace EvviRex.ModelConverterX
             UpdateActiveControlsCompile();
             Application.DoEvents();
 
-            Scenery result = new Scenery();
-            // Perform receives a clone, not _objectModel itself.
-            ObjectModel obj = _objectModel.Clone();
-
-            // GridSize comes from txtGroupSize, which runs from 10 to 5000 metres and defaults to
-            // 500.
-            GroundPolygonConverter batch = new GroundPolygonConverter(_textureCache, _textureWriter)
+            try
             {
-                Latitude = locationControl1.Latitude,
-                Longitude = locationControl1.Longitude,
-                Altitude = locationControl1.Altitude,
-                Heading = locationControl1.Heading,
-                Scale = locationControl1.Scale,
-                NoAutogenSuppression = chkPreventAutogenSuppresion.Checked,
-                ConvertTextures = chkConvertTextures.Checked,
-                TextureFolder = txtTextureFolder.Text,
-                OverwriteExistingTextures = chkOverwriteTextures.Checked,
-                SlicePolygons = chkSlicePolygons.Checked,
-                DivideInGrid = chkDivideGrid.Checked,
-                GridSize = Convert.ToDouble(txtGroupSize.Value),
-                OptimizeReferencePoint = chkOptimizeRefPoint.Checked,
-                FSVersion = GetFSVersion()
-            };
-            batch.Perform(obj, result);
+                Scenery result = new Scenery();
+                // Perform receives a clone, not _objectModel itself.
+                ObjectModel obj = _objectModel.Clone();
 
-            if (optFS2004.Checked || optFSX.Checked)
-            {
-                gp.Write(txtOutput.Text, result, 0);
+                // GridSize comes from txtGroupSize, which runs from 10 to 5000 metres and defaults to
+                // 500.
+                GroundPolygonConverter batch = new GroundPolygonConverter(_textureCache, _textureWriter)
+                {
+                    Latitude = locationControl1.Latitude,
+                    Longitude = locationControl1.Longitude,
+                    Altitude = locationControl1.Altitude,
+                    Heading = locationControl1.Heading,
+                    Scale = locationControl1.Scale,
+                    NoAutogenSuppression = chkPreventAutogenSuppresion.Checked,
+                    ConvertTextures = chkConvertTextures.Checked,
+                    TextureFolder = txtTextureFolder.Text,
+                    OverwriteExistingTextures = chkOverwriteTextures.Checked,
+                    SlicePolygons = chkSlicePolygons.Checked,
+                    DivideInGrid = chkDivideGrid.Checked,
+                    GridSize = Convert.ToDouble(txtGroupSize.Value),
+                    OptimizeReferencePoint = chkOptimizeRefPoint.Checked,
+                    FSVersion = GetFSVersion()
+                };
+                batch.Perform(obj, result);
+
+                if (optFS2004.Checked || optFSX.Checked)
+                {
+                    gp.Write(txtOutput.Text, result, 0);
+                }
+                else
+                {
+                    // To prevent autorgen days with batching
+                    ObjectWriterSettingsWrapper sw = new ObjectWriterSettingsWrapper();
+                    // The current batching value is put back after the write, so the change lasts only
+                    // for this file.
+                    bool batching = sw.DrawcallBatching;
+                    sw.DrawcallBatching = false;
+                    try
+                    {
+                        writer.Write(txtOutput.Text, result, subwriter);
+                    }
+                    finally
+                    {
+                        sw.DrawcallBatching = batching;
+                    }
+                }
+
+                RaiseSceneryChanged(SceneryChangeLevel.Undefined, new Scenery());
             }
-            else
+            finally
             {
-                // To prevent autorgen days with batching
-                ObjectWriterSettingsWrapper sw = new ObjectWriterSettingsWrapper();
-                // The current batching value is put back after the write, so the change lasts only
-                // for this file.
-                bool batching = sw.DrawcallBatching;
-                sw.DrawcallBatching = false;
-                writer.Write(txtOutput.Text, result, subwriter);
-                sw.DrawcallBatching = batching;
+                UpdateActiveControls();
             }
-
-            RaiseSceneryChanged(SceneryChangeLevel.Undefined, new Scenery());
-
-            UpdateActiveControls();
         }
 
         /// <summary>
