@@ -306,6 +306,7 @@ namespace EvviRex.ModelConverterX
         /// </summary>
         private void InitLayerGridView()
         {
+            layerGridView.Dispose();
             layerGridView = new DataGridView();
             layerGridView.Name = "layerGridView";
 
