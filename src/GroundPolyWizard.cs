@@ -946,7 +946,7 @@ namespace EvviRex.ModelConverterX
 
         private void cmdBrowseTextures_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog fbd = new FolderBrowserDialog();
+            using FolderBrowserDialog fbd = new FolderBrowserDialog();
 
             fbd.SelectedPath = txtTextureFolder.Text;
 
