@@ -143,6 +143,8 @@ namespace EvviRex.ModelConverterX
         private void ConvertObject(string filename)
         {
             var scenery = _allReader.ReadObject(filename) as Scenery;
+            if (scenery == null)
+                return; // the reader has logged why
             ApplyBatchOperators(scenery);
             MergeObjects(scenery);
 
@@ -282,6 +284,12 @@ namespace EvviRex.ModelConverterX
             {
                 switch (args[i])
                 {
+                    case "-batch" or "-mergeLod" or "-merge" or "-out" or "-format" when i + 1 == args.Length:
+                        {
+                            Console.WriteLine("Argument {0} needs a value", args[i]);
+                            PrintUsage();
+                            return false;
+                        }
                     case "-batch":
                         {
                             if (File.Exists(args[i + 1]))
@@ -322,8 +330,8 @@ namespace EvviRex.ModelConverterX
                     case "-format":
                         {
                             // Enum.TryParse is case-sensitive here, and it also accepts numeric
-                            // strings.
-                            if (Enum.TryParse<ShortFormat>(args[i + 1], out ShortFormat format))
+                            // strings; only a format that a writer supports is taken.
+                            if (Enum.TryParse<ShortFormat>(args[i + 1], out ShortFormat format) && _shortFormats.Contains(format))
                             {
                                 _outputFormat = format;
                                 i++;
