@@ -26,7 +26,7 @@ namespace EvviRex.ModelConverterX
 
         readonly IAllObjectReader _allReader;
         readonly IAllObjectWriter _allObjectWriter;
-        readonly IAllSceneryWriter _allAllSceneryWriter;
+        readonly IAllSceneryWriter _allSceneryWriter;
         readonly ITextureCache _textureCache;
 
         List<string> _descriptions;
@@ -46,12 +46,12 @@ namespace EvviRex.ModelConverterX
         }
 
         public CommandLineConverter(string[] args, IAllObjectReader allReader,
-            IAllObjectWriter allObjectWriter, IAllSceneryWriter allAllSceneryWriter,
+            IAllObjectWriter allObjectWriter, IAllSceneryWriter allSceneryWriter,
             IReaderWriterInfo objectWriterInfo, IReaderWriterInfo sceneryWriterInfo, ITextureCache textureCache)
         {
             _allReader = allReader;
             _allObjectWriter = allObjectWriter;
-            _allAllSceneryWriter = allAllSceneryWriter;
+            _allSceneryWriter = allSceneryWriter;
             _textureCache = textureCache;
             // -1 is used when -mergeLod is not given, and it is passed unchanged to ObjectMerger.
             _mergeLod = -1;
@@ -131,8 +131,7 @@ namespace EvviRex.ModelConverterX
 
         private void ConstructSerializer(ITextureCache textureCache)
         {
-            AllTextureWriter allTextureWriter = new AllTextureWriter();
-            _mbcSerializer = new BatchConverterXmlSerializer(new BatchOperatorFactory(textureCache, allTextureWriter, null));
+            _mbcSerializer = new BatchConverterXmlSerializer(new BatchOperatorFactory(textureCache, new AllTextureWriter(), null));
         }
 
         /// <summary>
@@ -152,7 +151,7 @@ namespace EvviRex.ModelConverterX
             {
                 ExportObjects(scenery);
             }
-            else if (_allAllSceneryWriter.GetShortFormats().Contains(_outputFormat))
+            else if (_allSceneryWriter.GetShortFormats().Contains(_outputFormat))
             {
                 ExportScenery(scenery);
             }
@@ -175,7 +174,7 @@ namespace EvviRex.ModelConverterX
                 outputFile = Path.ChangeExtension(Path.GetFileNameWithoutExtension(scenery.Path), GetExtension());
             }
             outputFile = Path.Combine(outputDirectory, outputFile);
-            _allAllSceneryWriter.Write(scenery, outputFile, _outputFormat, false);
+            _allSceneryWriter.Write(scenery, outputFile, _outputFormat, false);
         }
 
         /// <summary>
@@ -223,13 +222,13 @@ namespace EvviRex.ModelConverterX
             if (String.IsNullOrEmpty(_mergeFile))
                 return;
 
-            var merger = (Scenery)_allReader.ReadObject(_mergeFile);
-            if (merger == null)
+            var mergeScenery = (Scenery)_allReader.ReadObject(_mergeFile);
+            if (mergeScenery == null)
                 return;
 
-            foreach (var school in scenery.ObjectModelList)
+            foreach (var objectModel in scenery.ObjectModelList)
             {
-                ObjectMerger.MergeObjects(school, merger.ActiveObjectModel, _mergeLod, null, false, NodeRepresentation.None);
+                ObjectMerger.MergeObjects(objectModel, mergeScenery.ActiveObjectModel, _mergeLod, null, false, NodeRepresentation.None);
             }
         }
 
@@ -244,12 +243,12 @@ namespace EvviRex.ModelConverterX
             {
                 var batchConverter = GetBatchConverter();
 
-                foreach (var school in scenery.ObjectModelList.ToList())
+                foreach (var objectModel in scenery.ObjectModelList.ToList())
                 {
                     // Every operator runs, in loaded order, on each object model.
                     foreach (var batchOperator in batchConverter.Operators)
                     {
-                        batchOperator.Perform(school, scenery);
+                        batchOperator.Perform(objectModel, scenery);
                     }
                 }
             }
