@@ -114,15 +114,15 @@ namespace EvviRex.ModelConverterX
                 // Detached while the list is rebuilt, so that loading each item's checked state
                 // does not write it back into the renderer state or raise events for every item.
                 lstAnims.ItemChecked -= LstAnimsItemChecked;
-                var maxAnimSub = Convert.ToDecimal(_objectModel.GetAnimationLength());
+                var animationLength = Convert.ToDecimal(_objectModel.GetAnimationLength());
                 txtMinFrame.Value = 0.0M;
                 // Set Value before lowering Maximum so the minimum box is not clamped. The max box
                 // needs Maximum raised before Value, because a Value above Maximum throws. Each
                 // Value change also resets the slider bounds through the ValueChanged handlers.
-                txtMinFrame.Maximum = maxAnimSub;
-                txtMaxFrame.Maximum = maxAnimSub;
-                txtMaxFrame.Value = maxAnimSub;
-                txtAnimFrame.Maximum = maxAnimSub;
+                txtMinFrame.Maximum = animationLength;
+                txtMaxFrame.Maximum = animationLength;
+                txtMaxFrame.Value = animationLength;
+                txtAnimFrame.Maximum = animationLength;
 
                 // Loop through the node list and enumerate the objects with animations
                 foreach (var node in _objectModel.NodeList)
@@ -130,11 +130,11 @@ namespace EvviRex.ModelConverterX
                     // first make sure is has any animation and then also is a node for the currently active representation
                     if (node.HasAnimation(AnimationType.Any))
                     {
-                        var nodef = node as SceneGraphNodeContent;
+                        var contentNode = node as SceneGraphNodeContent;
                         // A node is kept if its own representation is active or it has children
                         // for the active one. Nodes that are not SceneGraphNodeContent can only
                         // pass through their children.
-                        if (nodef?.Representation != _objectModel.ActiveRepresentation && !node.HasChildrenWithRepresentation(_objectModel.ActiveRepresentation, false)) continue;
+                        if (contentNode?.Representation != _objectModel.ActiveRepresentation && !node.HasChildrenWithRepresentation(_objectModel.ActiveRepresentation, false)) continue;
                     }
                     else continue;
 
