@@ -142,7 +142,7 @@ public class AttachedObjectEditor : FormMemory, IReceiveObjectChanged, ITransmit
             // Each removal shortens the list of shown objects by one, so later selected indices
             // shift down. SelectedIndices is ascending, so subtracting the count already removed
             // keeps them aligned: selecting 1 and 3 removes [1], then [3-1]=[2].
-            var node = (SceneGraphNode)ShownObjects()[Index - removed];
+            var node = ShownObjects()[Index - removed];
             node.Parent.RemoveChild(node);
             removed++;
         }
@@ -368,11 +368,10 @@ public class AttachedObjectEditor : FormMemory, IReceiveObjectChanged, ITransmit
     private void cmdAutoPlatform_Click(object sender, EventArgs e)
     {
         // The dialog is offered each material display name only once.
-        AttachedObjectAutoPlatform aoll = new(GetMaterialList());
-        if (aoll.ShowDialog() == DialogResult.OK)
+        AttachedObjectAutoPlatform autoPlatformDialog = new(GetMaterialList());
+        if (autoPlatformDialog.ShowDialog() == DialogResult.OK)
         {
-            var pg = new PlatformGenerator(_obj);
-            pg.CreatePlatforms(aoll.NormalUpwards, aoll.FilterMaterial, aoll.MaterialName);
+            new PlatformGenerator(_obj).CreatePlatforms(autoPlatformDialog.NormalUpwards, autoPlatformDialog.FilterMaterial, autoPlatformDialog.MaterialName);
             UpdateList();
 
             RaiseObjectChanged(ObjectChangeLevel.Found, _obj, "Add auto platform");
