@@ -354,8 +354,7 @@ namespace EvviRex.ModelConverterX
 
       private string GetTextureFolder()
       {
-         string textureFolder = txtOutputFolder.Text + "\\texture";
-         return textureFolder;
+         return txtOutputFolder.Text + "\\texture";
       }
 
       private void MinimizeTextureAmount()

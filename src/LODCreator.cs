@@ -339,7 +339,7 @@ namespace EvviRex.ModelConverterX
 				
 				if (dlg.ShowDialog() == DialogResult.OK)
 				{
-					ModelConverterXSettings.Default.LastReaderIndex = (int) dlg.FilterIndex;
+					ModelConverterXSettings.Default.LastReaderIndex = dlg.FilterIndex;
 					pgbLOD.Value = 0;
 					pgbLOD.Visible = true;
 					AllObjectReader reader = new AllObjectReader();

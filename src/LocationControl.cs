@@ -181,8 +181,7 @@ public partial class LocationControl : UserControl, ITransmitPlacementChanged, I
 
     private void cmdShowMap_Click(object sender, System.EventArgs e)
     {
-        var f = new MapForm(_scenery);
-        f.Show();
+        new MapForm(_scenery).Show();
     }
 
     private void cmdSaveLocation_Click(object sender, System.EventArgs e)
@@ -297,8 +296,8 @@ public partial class LocationControl : UserControl, ITransmitPlacementChanged, I
         cmbLocations.Items.Add("");
         foreach (var entry in entries)
         {
-            var e = entry.Trim().Split(';');
-            cmbLocations.Items.Add(e[0]);
+            var fields = entry.Trim().Split(';');
+            cmbLocations.Items.Add(fields[0]);
         }
 
         // The default "" selects the blank item.
@@ -336,9 +335,9 @@ public partial class LocationControl : UserControl, ITransmitPlacementChanged, I
             System.StringSplitOptions.RemoveEmptyEntries);
         foreach (string entry in entries)
         {
-            var e = entry.Trim();
-            if (e.Length > 0)
-                locations.Add(e);
+            var trimmed = entry.Trim();
+            if (trimmed.Length > 0)
+                locations.Add(trimmed);
         }
 
         return locations;
