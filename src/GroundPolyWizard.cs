@@ -708,11 +708,11 @@ namespace EvviRex.ModelConverterX
                 {
                     string line = reader.ReadLine();
                     string[] parts = line.Split(';');
-                    string texture = parts[0].ToLower();
+                    string materialName = parts[0].ToLower();
                     int layer = Convert.ToInt32(parts[1]);
                     int visibility = Convert.ToInt32(parts[2]);
 
-                    StoreInMaterials(texture, layer, visibility);
+                    StoreInMaterials(materialName, layer, visibility);
                 }
                 if (!reader.EndOfStream)
                 {
@@ -730,13 +730,13 @@ namespace EvviRex.ModelConverterX
                     {
                         string line = reader.ReadLine();
                         string[] parts = line.Split(';');
-                        string texture = parts[0].ToLower();
+                        string materialName = parts[0].ToLower();
                         bool night = Convert.ToBoolean(parts[1]);
                         bool season = Convert.ToBoolean(parts[2]);
 
                         // The second material block has one "name;night;seasonal" line per grid
                         // row.
-                        StoreInMaterials(texture, night, season);
+                        StoreInMaterials(materialName, night, season);
                     }
                 }
                 if (!reader.EndOfStream)
@@ -780,11 +780,11 @@ namespace EvviRex.ModelConverterX
             FillMaterialLayerList();
         }
 
-        private void StoreInMaterials(string texture, int lay, int vis)
+        private void StoreInMaterials(string materialName, int lay, int vis)
         {
             foreach (Material m in _objectModel.MaterialList)
             {
-                if (m.DisplayName.ToLower() == texture)
+                if (m.DisplayName.ToLower() == materialName)
                 {
                     m.ZBias = lay;
                     m.VisibilityRange = vis;
@@ -796,13 +796,13 @@ namespace EvviRex.ModelConverterX
         /// Reads the night texture template once for all matching materials. Night off clears the
         /// emissive texture instead.
         /// </summary>
-        private void StoreInMaterials(string texture, bool night, bool season)
+        private void StoreInMaterials(string materialName, bool night, bool season)
         {
             MaterialTemplateUser template = MaterialTemplateUser.Read(@"templates\night_texture.mcxmat");
 
             foreach (Material m in _objectModel.MaterialList)
             {
-                if (m.DisplayName.ToLower() == texture)
+                if (m.DisplayName.ToLower() == materialName)
                 {
                     if (night)
                     {
