@@ -477,7 +477,7 @@ namespace EvviRex.ModelConverterX
                 foreach (PropertyInfo property in pi)
                 {
                     object[] attrs = property.GetCustomAttributes(typeof(SupportedViewMode), true);
-                    if (attrs.Length == 0 || !(attrs[0] as SupportedViewMode).Supports((MaterialViewMode)this.tlstiViewMode.SelectedItem))
+                    if (attrs.Length == 0 || !(attrs[0] as SupportedViewMode).Supports(mode))
                     {
                         dtd.RemoveProperty(property.Name);
                         // A hidden property cannot be reselected, so the remembered grid item is
@@ -849,13 +849,9 @@ namespace EvviRex.ModelConverterX
                     this._dcmOptimalSize = new TextureSize(img.Width, img.Height);
                 }
 
-                int bestAfterDrawcalls = drawCalls;
-                int bestAfterTexture = textures;
-                int bestAfterColor = colors;
-
-                int previousAfterTextures = bestAfterTexture;
-                int previousAfterDrawcalls = bestAfterDrawcalls;
-                int previousAfterColors = bestAfterColor;
+                int previousAfterTextures = textures;
+                int previousAfterDrawcalls = drawCalls;
+                int previousAfterColors = colors;
 
                 TextureSize previousSize = size;
                 // Each pass merges a fresh clone at the current size and then halves the longer

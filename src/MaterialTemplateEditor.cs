@@ -73,7 +73,7 @@ public class MaterialTemplateEditor : Form
         if (lstTemplates.SelectedItem is MaterialTemplate template)
         {
             txtName.Text = template.Name;
-            lstValues.Items.AddRange(template.Values.Select(v => (object)$"{v.Key} = {v.Value}").ToArray());
+            lstValues.Items.AddRange(template.Values.Select(v => $"{v.Key} = {v.Value}").ToArray());
         }
     }
 
